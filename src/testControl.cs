@@ -7,6 +7,9 @@
  * once at the end of the frame, and centre holds trigger blocking.
  */
 using UnityEngine;
+using TouchZone = eTouchZone;
+using SwipeLength = eSwipeLength;
+using PLAYER_STATE = MOVEMENTSTATE;
 
 public class testControl : MonoBehaviour {
 	

@@ -1,0 +1,6 @@
+public enum ePickupType
+{
+	ePickUpType_Gold,
+	ePickUpType_Ammo,
+	ePickUpType_Health
+}

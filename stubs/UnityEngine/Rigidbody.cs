@@ -1,0 +1,26 @@
+// Stand-in for Unity's engine API: Rigidbody, moved by Physics.Step.
+using System;
+
+namespace UnityEngine
+{
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0,
+		FreezePositionX = 2,
+		FreezePositionY = 4,
+		FreezePositionZ = 8,
+		FreezeRotation = 112
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public RigidbodyConstraints constraints;
+		internal Vector3 force;
+
+		public void AddRelativeForce(Vector3 f) { force += transform.rotation * f; }
+	}
+}
