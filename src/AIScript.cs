@@ -468,7 +468,7 @@ public class AIScript : CharacterScript
 				
 				if (ydiff < (CharacterHeight*1.7f))
 				{
-					return 1;
+					return -1;
 				}
 			}
 		}

@@ -11,7 +11,8 @@
  *            jump, a let-go, the ground, the wall's end or the wait's end; over the top it hops on.
  *   RUNNING  out of control (the fall to death), held until ReInitPlayerVars.
  *   LADDERCLIMBING, ZIPLINE are held once set through SetMoveState.
- * SwingState (on a rope) runs beside it. No input acts while paused (a hurt pauses), dead or DYING.
+ * SwingState (on a rope) runs beside it. No input acts while paused (a hurt pauses), dead or DYING;
+ * a timed pause leaves the body the speed it was given (a boss's knock-back).
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -560,7 +561,7 @@ public class CharacterScript : MonoBehaviour
 		{
 			fRollTime -= fDelta;
 		}
-		if (!bParkourControl)
+		if (!bParkourControl && !(bInputPaused && fInputPauseTime > 0.0f))
 		{
 			Vector3 v = MyRigidBody.velocity;
 			v.x = GetDirFloat(fRollTime > 0.0f ? facingDirection : MoveDirection) * fMaxSpeed;

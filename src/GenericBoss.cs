@@ -63,7 +63,7 @@ public class GenericBoss : BossAI
 		if(sCurrentAnim != DEATH_ANIM)
 		{
 			fDelay = PlayAnimation(DEATH_ANIM);
-			
+			base.DoDying();
 			rigidbody.velocity = Vector3.zero;
 			rigidbody.useGravity = false;
 			collider.isTrigger = true;	

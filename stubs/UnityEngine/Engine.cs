@@ -81,6 +81,9 @@ namespace UnityEngine
 				Debug.Log("Loaded level " + l.level);
 				if (l.op != null) l.op.isDone = true;
 			}
+			// Destroys asked for by the loaded scene's Awake are done before the next frame starts it.
+			foreach (KeyValuePair<Object, double> d in destroyQueue.ToArray())
+				if (Time.Reached(d.Value) && destroyQueue.Remove(d)) DestroyNow(d.Key);
 			Input.EndFrame();
 		}
 

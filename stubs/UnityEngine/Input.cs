@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: Input, Touch, TouchPhase, KeyCode. The host sets the state with the Set* methods
+// Stand-in for Unity's engine API: Input, Touch, TouchPhase, KeyCode. The host sets the state with the Set* methods; the first touch also moves mousePosition, as a device does
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -42,7 +42,7 @@ namespace UnityEngine
 		static bool Up(object k) { return !held.Contains(k) && heldLastFrame.Contains(k); }
 		static void Set(object k, bool down) { if (down) held.Add(k); else held.Remove(k); }
 
-		public static void SetTouches(params Touch[] touches) { touchList = (Touch[])touches.Clone(); }
+		public static void SetTouches(params Touch[] touches) { touchList = (Touch[])touches.Clone(); if (touches.Length > 0) mousePosition = touches[0].position; }
 		public static void SetKey(KeyCode key, bool down) { Set(key, down); }
 		public static void SetMouseButton(int button, bool down) { Set(button, down); }
 		public static void SetMousePosition(Vector3 position) { mousePosition = position; }
