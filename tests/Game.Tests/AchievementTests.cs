@@ -5,15 +5,6 @@ using Xunit;
 // Achievements (their checks on the OpenFeint stand-in) and the OpenFeint test panel.
 public class AchievementTests : GameTest
 {
-	static DataManager Boot()
-	{
-		GameObject game = Make("MainGame");
-		game.tag = "MainGameManager";
-		game.AddComponent<MainGame>();
-		Frames(1);
-		return MainGame.GetDataManager;
-	}
-
 	static bool Unlocked(string sId)
 	{
 		return ServiceStore.Achievements.ContainsKey(sId) && ServiceStore.Achievements[sId];
@@ -28,7 +19,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void J22_Achievements_HealthNutOnlyForAnUnhurtRun()
 	{
-		Achievements a = Boot().GrabAchievement;
+		Achievements a = BootGame().GrabAchievement;
 		MakeGround();
 		AIScript player = MakePlayer(Vector3.zero, "Idle_P_", "Dmge_Fr_P_");
 		Frames(2);
@@ -46,7 +37,7 @@ public class AchievementTests : GameTest
 	[InlineData(20, true)]
 	public void Achievements_VengeanceNeedsTwentyKills(int nKills, bool bUnlocked)
 	{
-		Achievements a = Boot().GrabAchievement;
+		Achievements a = BootGame().GrabAchievement;
 		a.SetEnemyKillCount = nKills;
 		a.Vengeance();
 		Assert.Equal(bUnlocked, Unlocked("1050562"));
@@ -63,7 +54,7 @@ public class AchievementTests : GameTest
 		{
 			PlayerPrefs.SetInt("Level" + i + "Scores", i == 5 ? nLevel5 : 1000);
 		}
-		Boot().GrabAchievement.Overachiever();
+		BootGame().GrabAchievement.Overachiever();
 		Assert.Equal(bUnlocked, Unlocked("1050522"));
 	}
 
@@ -73,7 +64,7 @@ public class AchievementTests : GameTest
 	[InlineData(true)]
 	public void Achievements_NotorietyNeedsEveryPoster(bool bFourth)
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		for (int i = 0; i < 5; i++)
 		{
 			dm.LoadLevel(DataManager.eScene.eLevel1 + i);
@@ -95,7 +86,7 @@ public class AchievementTests : GameTest
 	[InlineData(DataManager.eScene.eLevel4, false)]
 	public void Achievements_CaveDwellerLostByDyingInLevel4(DataManager.eScene eLevel, bool bUnlocked)
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		dm.LoadLevel(eLevel);
 		Frames(1);
 		MakeGround();
@@ -144,7 +135,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void OpenFeintPanel_ShowsHighestScoreAndCountsAchievements()
 	{
-		Boot().GrabAchievement.RunningMan();
+		BootGame().GrabAchievement.RunningMan();
 		Panel();
 		GUI.Click("GetHighScores");
 		Frames(1);
@@ -168,7 +159,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void OpenFeintPanel_OneKeptAcrossScenesAndStartedOnce()
 	{
-		Boot();
+		BootGame();
 		OpenFeintController first = Panel();
 		OpenFeintController second = Panel();
 		Assert.False(second);

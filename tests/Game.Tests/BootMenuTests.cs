@@ -1,5 +1,4 @@
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,32 +17,6 @@ public class SplashDone : MonoBehaviour
 // Boot (MainGame), main menu, loading screen, splash and the Facebook post.
 public class BootMenuTests : GameTest
 {
-	// The splash scene's manager, as the host builds it.
-	static GameObject Boot()
-	{
-		GameObject game = Make("MainGame");
-		game.tag = "MainGameManager";
-		Add<MainGame>(game, m => m.TypeOfScene = MainGame.eTypeofScene.eNotALevel);
-		return game;
-	}
-
-	// The music bundle in the download cache: two splash images and padding to the given size.
-	void CacheBundle(int nSize)
-	{
-		using (ZipArchive zip = ZipFile.Open(Path.Combine(sDataPath, "MusicBundle.assetbundle"), ZipArchiveMode.Create))
-		{
-			foreach (string s in new[] { "Splash_01", "Splash_02", "pad" })
-			{
-				byte[] b = new byte[s == "pad" ? nSize : 24];
-				b[19] = b[23] = 1;
-				using (Stream st = zip.CreateEntry(s + (s == "pad" ? "" : ".png"), CompressionLevel.NoCompression).Open())
-				{
-					st.Write(b, 0, b.Length);
-				}
-			}
-		}
-	}
-
 	static T Button<T>(string name) where T : UIButton
 	{
 		return Make(name).AddComponent<T>();
@@ -80,20 +53,12 @@ public class BootMenuTests : GameTest
 	// Without a cached bundle, one too small to use stands in (no network in tests).
 	MainMenu BootToMenu()
 	{
-		if (!File.Exists(Path.Combine(sDataPath, "MusicBundle.assetbundle")))
+		if (!File.Exists(Path.Combine(sDataPath, sMusicBundle)))
 		{
-			CacheBundle(100);
+			CacheMusicBundle(false);
 		}
-		Boot();
-		Frames(1);
+		BootGame();
 		return BuildMenu();
-	}
-
-	static void Send(UIButton b, POINTER_INFO.INPUT_EVENT e)
-	{
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = e;
-		b.OnInput(ref ptr);
 	}
 
 	static int Calls(string s)
@@ -104,9 +69,9 @@ public class BootMenuTests : GameTest
 	[Fact]
 	public void J01_Boot_ManagersDownloaderFlurryAndOneMainGame()
 	{
-		Engine.RegisterScene("LevelSelect", () => Boot());
-		GameObject first = Boot();
-		Frames(1);
+		Engine.RegisterScene("LevelSelect", () => BootGame(0));
+		BootGame();
+		GameObject first = GameObject.FindWithTag("MainGameManager");
 		Assert.NotNull(MainGame.GetDataManager);
 		Assert.NotNull(MainGame.GetGameStateManager);
 		Assert.NotNull(MainGame.GetGuiManager);
@@ -125,8 +90,7 @@ public class BootMenuTests : GameTest
 	[Fact]
 	public void MainGame_PauseEndsFlurrySessionAndResumeRestartsIt()
 	{
-		Boot();
-		Frames(1);
+		BootGame();
 		Engine.Pause(true);
 		Assert.False(ServiceStore.bFlurrySession);
 		Engine.Pause(false);
@@ -205,11 +169,11 @@ public class BootMenuTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(2100000, "Done.")]
-	[InlineData(100, "Could not download music")]
-	public void MainMenu_LoadingBlock_HidesWhenDownloadEnds(int nSize, string sMessage)
+	[InlineData(true, "Done.")]
+	[InlineData(false, "Could not download music")]
+	public void MainMenu_LoadingBlock_HidesWhenDownloadEnds(bool bFull, string sMessage)
 	{
-		CacheBundle(nSize);
+		CacheMusicBundle(bFull);
 		MainMenu menu = BootToMenu();
 		Frames(10);
 		Assert.True(menu.BlockInput.active);
@@ -237,9 +201,7 @@ public class BootMenuTests : GameTest
 			loading.theCamera = Make("LoadCamera");
 			go.active = true;
 		});
-		Boot();
-		Frames(1);
-		MainGame.GetDataManager.LoadLevel(DataManager.eScene.eLevel3);
+		BootGame().LoadLevel(DataManager.eScene.eLevel3);
 		Frames(2);
 		Assert.Equal("LoadScreen", Application.loadedLevelName);
 		LoadingScreen screen = (LoadingScreen)Object.FindObjectOfType(typeof(LoadingScreen));
@@ -253,8 +215,8 @@ public class BootMenuTests : GameTest
 	[Fact]
 	public void J05_SplashSprite_TexturesFadeInOutThenTellsTargetAndGoes()
 	{
-		CacheBundle(2100000);
-		Boot();
+		CacheMusicBundle(true);
+		BootGame(0);
 		GameObject splash = Make("Splash");
 		SplashDone done = Make("Target").AddComponent<SplashDone>();
 		SpriteBase[] sprites = new SpriteBase[2];
@@ -287,8 +249,8 @@ public class BootMenuTests : GameTest
 	[InlineData(false)]
 	public void SplashSprite_FadeInStart_PlaysAnimOnSuperSpriteElseOnOwnSprite(bool bSuper)
 	{
-		CacheBundle(100);
-		Boot();
+		CacheMusicBundle(false);
+		BootGame(0);
 		GameObject splash = Make("Splash");
 		SpriteBase own = splash.AddComponent<PackedSprite>();
 		SuperSprite super = Make("Super").AddComponent<SuperSprite>();
@@ -322,9 +284,7 @@ public class BootMenuTests : GameTest
 	[Fact]
 	public void J31_FacebookPost_PostsTheLevelResult()
 	{
-		Boot();
-		Frames(1);
-		DataManager data = MainGame.GetDataManager;
+		DataManager data = BootGame();
 		data.LoadLevel(DataManager.eScene.eLevel2);
 		data.ModifyCurrentScore4Level = 800;
 		data.ModifyCurrentTime4Level = 125.9f;

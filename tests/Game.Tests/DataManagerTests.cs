@@ -4,16 +4,6 @@ using Xunit;
 
 public class DataManagerTests : GameTest
 {
-	// The managers as the game makes them: a MainGame object whose first frame creates them.
-	static DataManager Boot()
-	{
-		GameObject go = Make("MainGame");
-		go.tag = "MainGameManager";
-		Add<MainGame>(go);
-		Frames(1);
-		return MainGame.GetDataManager;
-	}
-
 	// A fresh DataManager, as on the next launch: it re-reads PlayerPrefs.
 	static DataManager Fresh()
 	{
@@ -34,7 +24,7 @@ public class DataManagerTests : GameTest
 	[Fact]
 	public void J02_SavedProgress_RunIsReadBackByFreshDataManager()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		Assert.True(dm.UnLockLevelSelect(DataManager.eScene.eLevel1));
 		Assert.False(dm.UnLockLevelSelect(DataManager.eScene.eLevel2));
 		Finish(dm, DataManager.eScene.eLevel1, 800, 75.5f);
@@ -53,7 +43,7 @@ public class DataManagerTests : GameTest
 	[Fact]
 	public void Ranks_StrictThresholds_AndStoredBestOfTheChosenLevel()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		Assert.Equal(DataManager.eLevelRank.eLevelRank_Gold, dm.IndentifyRank(1001));
 		Assert.Equal(DataManager.eLevelRank.eLevelRank_Silver, dm.IndentifyRank(1000));
 		Assert.Equal(DataManager.eLevelRank.eLevelRank_Silver, dm.IndentifyRank(501));
@@ -70,7 +60,7 @@ public class DataManagerTests : GameTest
 	[Fact]
 	public void Unlocks_NeedAScore_AndNeverStepBackOnAReplay()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		Finish(dm, DataManager.eScene.eLevel1, 0, 50f);
 		Assert.False(dm.UnLockLevelSelect(DataManager.eScene.eLevel2));
 		Finish(dm, DataManager.eScene.eLevel1, 10, 50f);
@@ -89,7 +79,7 @@ public class DataManagerTests : GameTest
 	[Fact]
 	public void Posters_CaptionsAndCountsFollowTheLevelPart_OnlySavedOnesSurvive()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		dm.LoadLevel(DataManager.eScene.eLevel4);
 		dm.SavePosterDataPlayerPrefs(3);
 		dm.GetCurrentSceneName = "Level 4-2";
@@ -109,7 +99,7 @@ public class DataManagerTests : GameTest
 	[Fact]
 	public void FirstRun_SeedsPlayerPrefs_AndAReloadKeepsTheSeed()
 	{
-		Boot();
+		BootGame();
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelUnlock"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Level5Scores", -1));
 		Assert.Equal(0, PlayerPrefs.GetInt("Level4PostersD", -1));
@@ -130,7 +120,7 @@ public class DataManagerTests : GameTest
 	[InlineData(DataManager.eDifficulty.eDifficulty_Hard, 10f)]
 	public void Difficulty_ScalesABossMoveSpeed(DataManager.eDifficulty eSetting, float fExpected)
 	{
-		Boot().SetTheDifficulty = eSetting;
+		BootGame().SetTheDifficulty = eSetting;
 		Make("Player").tag = "Player";
 		GameObject boss = Make("Boss", null, new Vector3(20, 0, 0));
 		Make("Puppet", boss.transform).AddComponent<Animation>();

@@ -9,9 +9,7 @@ public abstract class FoeTest : GameTest
 
 	protected void Scene(float fGround = 400)
 	{
-		GameObject main = Make("MainGame");
-		main.tag = "MainGameManager";
-		main.AddComponent<MainGame>();
+		BootGame(0);
 		MakeGround(fGround);
 		thePlayer = MakePlayer(Vector3.zero, CLIPS);
 		Frames(1);
@@ -36,15 +34,6 @@ public abstract class FoeTest : GameTest
 		}
 		go.active = true;
 		return ai;
-	}
-
-	protected static bool Until(System.Func<bool> bDone, int nFrames)
-	{
-		for (int i = 0; i < nFrames && !bDone(); i++)
-		{
-			Frames(1);
-		}
-		return bDone();
 	}
 
 	// A click on the right or left third of the screen: the player's attack toward that side.

@@ -43,7 +43,7 @@ public class GestureTests : PlayfieldTest
 	[Fact]
 	public void J25_CheatCode_FiveStrokeZUnlocksEveryLevel()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		Make("CheatCode").AddComponent<CheatCode>();
 		Frames(1);
 		Assert.False(dm.UnLockLevelSelect(DataManager.eScene.eLevel2));
@@ -56,7 +56,7 @@ public class GestureTests : PlayfieldTest
 	[InlineData("U T DL U D U", true)]
 	public void CheatCode_WrongStrokeStartsThePatternOver_TapDoesNot(string sStrokes, bool bUnlocked)
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		Make("CheatCode").AddComponent<CheatCode>();
 		Frames(1);
 		Strokes(sStrokes);
@@ -79,7 +79,7 @@ public class GestureTests : PlayfieldTest
 	[InlineData("123")]
 	public void LiftedSkippedOrOffStartTrace_IsNoZ(string sTrace)
 	{
-		Boot();
+		BootGame();
 		zSwipe z = Make("Z").AddComponent<zSwipe>();
 		Make("PauseButton").AddComponent<UIButton>();
 		AIScript ai = MakePlayer(Vector3.zero);

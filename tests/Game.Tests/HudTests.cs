@@ -63,17 +63,11 @@ public class HudTests : GameTest
 	void Level(float fSecs = 0)
 	{
 		Engine.RegisterScene("InGameHud", BuildHud);
-		GameObject boot = Make("MainGame");
-		boot.tag = "MainGameManager";
-		boot.AddComponent<MainGame>();
-		Frames(1);
-		theData = MainGame.GetDataManager;
+		theData = BootGame();
 		theData.LoadLevel(DataManager.eScene.eLevel1);
 		theData.ModifyCurrentTime4Level = fSecs;
 		Frames(1);
-		GameObject game = Make("MainGame");
-		game.tag = "MainGameManager";
-		Add<MainGame>(game, m => m.TypeOfScene = MainGame.eTypeofScene.eLevel);
+		BootGame(0, MainGame.eTypeofScene.eLevel);
 		MakeCamera(new Vector3(0, 2, -20));
 		MakeGround();
 		thePlayer = MakePlayer(Vector3.zero, "Idle_P_", "Dmge_Fr_P_", "Dmge_Bk_P_", "Dmge_KO_Fr_P_");
@@ -84,16 +78,6 @@ public class HudTests : GameTest
 	static string Shown(string name)
 	{
 		return GameObject.Find(name).GetComponent<TextMesh>().text;
-	}
-
-	static void Click(UIButton b)
-	{
-		Press(b);
-		Frames(1);
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
-		b.OnInput(ref ptr);
-		Frames(1);
 	}
 
 	[Fact]
@@ -198,6 +182,7 @@ public class HudTests : GameTest
 		Level();
 		theData.ModifyCurrentScore4Level = 120;
 		Click(theHud.thePauseButton);
+		Frames(1);
 		Assert.Equal(0.0f, Time.timeScale);
 		Assert.True(thePlayer.InputIsPaused());
 		Assert.Equal("Posters: 0 / 3", Shown("PostersPause"));
@@ -209,6 +194,7 @@ public class HudTests : GameTest
 		Assert.Equal(fTime, thePlayer.GrabfCurrentTime);
 
 		Click(theHud.thePauseButton);
+		Frames(1);
 		Assert.Equal(1.0f, Time.timeScale);
 		Assert.False(thePlayer.InputIsPaused());
 		Assert.Equal("LifeMeterPanel", theHud.thePanelManager.CurrentPanel.name);

@@ -5,7 +5,7 @@ public class LevelFlowTests : PlayfieldTest
 {
 	static DataManager BootInLevel1()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		dm.LoadLevel(DataManager.eScene.eLevel1);
 		Frames(1);
 		return dm;
@@ -53,7 +53,7 @@ public class LevelFlowTests : PlayfieldTest
 	[Fact]
 	public void SegmentTrigger_PlaysTheSceneMovieAddsTimeAndLoadsTheNextSegment()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		dm.GetCurrentSceneName = "Level 2-2";
 		MakeHud();
 		Add<EndLevelTrigger>(Trigger("Segment", 3), t =>
@@ -85,8 +85,8 @@ public class LevelFlowTests : PlayfieldTest
 		AIScript ai = MakePlayer(Vector3.zero);
 		Frames(5);
 		Assert.NotEqual(0f, check.transform.eulerAngles.y);
-		Until(() => ai.HitPoints == 0f);
-		Until(() => ai.HitPoints == 5f);
+		Assert.True(Until(() => ai.HitPoints == 0f, 500));
+		Assert.True(Until(() => ai.HitPoints == 5f, 500));
 		Assert.Equal(check.transform.position, ai.transform.position);
 		float fSpin = check.transform.eulerAngles.y;
 		Frames(5);

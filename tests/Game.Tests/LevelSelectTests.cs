@@ -14,11 +14,7 @@ public class LevelSelectTests : GameTest
 	{
 		PlayerPrefs.SetInt("LevelUnlock", nUnlock);
 		PlayerPrefs.SetInt("Level1Scores", nScore1);
-		GameObject game = Make("MainGame");
-		game.tag = "MainGameManager";
-		game.AddComponent<MainGame>();
-		Frames(1);
-		return MainGame.GetDataManager;
+		return BootGame();
 	}
 
 	// The map as the scene holds it: three level posters 20 apart, the camera with the running Zorro.
@@ -54,15 +50,6 @@ public class LevelSelectTests : GameTest
 		theMap.MinusButton = Make("Minus").AddComponent<UIButton>();
 		root.active = true;
 		Frames(1);
-	}
-
-	static void Click(UIButton b)
-	{
-		Press(b);
-		Frames(1);
-		POINTER_INFO ptr = new POINTER_INFO();
-		ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
-		b.OnInput(ref ptr);
 	}
 
 	int Coins()

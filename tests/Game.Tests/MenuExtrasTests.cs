@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -157,9 +154,7 @@ public class MenuExtrasTests : GameTest
 		PlayerPrefs.SetInt("LevelUnlock", 2);
 		PlayerPrefs.SetInt("Level1Scores", nLevel1Score);
 		PlayerPrefs.SetInt("Level2Scores", nLevel2Score);
-		GameObject main = Make("MainGame");
-		main.tag = "MainGameManager";
-		main.AddComponent<MainGame>();
+		BootGame(0);
 		GameObject go = Make("Gallery");
 		go.active = false;
 		go.AddComponent<MeshRenderer>();
@@ -229,22 +224,6 @@ public class MenuExtrasTests : GameTest
 		Assert.False(art.theBack.gameObject.active);
 	}
 
-	// The music bundle as the download leaves it in persistentDataPath: a zip of the clips, padded past 2 MB.
-	void CacheMusicBundle()
-	{
-		using (ZipArchive zip = ZipFile.Open(Path.Combine(sDataPath, "MusicBundle.assetbundle"), ZipArchiveMode.Create))
-		{
-			foreach (string s in new[] { "Level_Select_Music", "zorro_music_01_loop", "zorro_music_04_loop", "zorro_music_05_loop", "zorro_music_11_loop", "zorro_music_12_loop", "zorro_music_13_loop", "zorro_music_16_loop" })
-			{
-				zip.CreateEntry(s + ".wav");
-			}
-			using (Stream st = zip.CreateEntry("pad.bin", CompressionLevel.NoCompression).Open())
-			{
-				st.Write(new byte[2000000], 0, 2000000);
-			}
-		}
-	}
-
 	[Theory]
 	[InlineData("Level 1-2", "zorro_music_13_loop")]
 	[InlineData("Level 2-1", "zorro_music_16_loop")]
@@ -258,7 +237,7 @@ public class MenuExtrasTests : GameTest
 	[InlineData("Credits", "Level_Select_Music")]
 	public void J28_SoundManager_PlaysSceneTrackOnceMusicIsLoaded(string sScene, string sClip)
 	{
-		CacheMusicBundle();
+		CacheMusicBundle(true);
 		AudioSource music = null;
 		Engine.RegisterScene(sScene, () =>
 		{
@@ -266,11 +245,8 @@ public class MenuExtrasTests : GameTest
 			music = go.AddComponent<AudioSource>();
 			Add<SoundManager>(go, s => s.AudioMusic = music);
 		});
-		GameObject main = Make("MainGame");
-		main.tag = "MainGameManager";
-		main.AddComponent<MainGame>();
-		Frames(1);
-		MainGame.GetDownloadManager.DownLoadAssetBundle("MusicBundle.assetbundle");
+		BootGame();
+		MainGame.GetDownloadManager.DownLoadAssetBundle(sMusicBundle);
 		Application.LoadLevel(sScene);
 		Frames(10);
 		Assert.False(music.isPlaying);
@@ -363,12 +339,7 @@ public class MenuExtrasTests : GameTest
 		CubeRotator cube = go.AddComponent<CubeRotator>();
 		Delay.Callback(0.1f, () => cube.transform.Rotate(Vector3.up, 1f), bRequire);
 		UnityEngine.Object.DestroyImmediate(go);
-		StringWriter log = new StringWriter();
-		TextWriter was = Console.Out;
-		Console.SetOut(log);
-		Frames(10);
-		Console.SetOut(was);
-		Assert.Equal(bRequire, log.ToString().Contains("Error: MissingReferenceException"));
+		Assert.Equal(bRequire, Logged(() => Frames(10)).Contains("Error: MissingReferenceException"));
 	}
 
 	// Each boost doubles fMaxSpeed; a second one ends the first, keeps its time left and runs on.

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,13 +7,6 @@ public abstract class PlayfieldTest : GameTest
 {
 	// The Z's four points on the 960x640 screen, laid out as zSwipe and TheSwipe lay them out.
 	protected static readonly Vector2[] Z = { new Vector2(384, 440), new Vector2(696, 440), new Vector2(360, 253), new Vector2(744, 262) };
-
-	protected static DataManager Boot()
-	{
-		Make("MainGame").AddComponent<MainGame>();
-		Frames(1);
-		return MainGame.GetDataManager;
-	}
 
 	protected static DataManager Fresh()
 	{
@@ -70,30 +62,6 @@ public abstract class PlayfieldTest : GameTest
 		Input.SetTouches();
 	}
 
-	protected static string Logged(Action a)
-	{
-		TextWriter old = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try
-		{
-			a();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return w.ToString();
-	}
-
-	protected static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++)
-		{
-			Engine.Frame();
-		}
-		Assert.True(done());
-	}
 }
 
 public class PickupTests : PlayfieldTest
@@ -101,7 +69,7 @@ public class PickupTests : PlayfieldTest
 	[Fact]
 	public void J15_Poster_PausesUntilZIsTracedThenAddsScoreAndSaves()
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		UIButton pause = Make("PauseButton").AddComponent<UIButton>();
 		GameObject poster = Trigger("Poster", 3);
 		Add<PosterScript>(poster, p => p.nPosterNumber = 1);
@@ -126,7 +94,7 @@ public class PickupTests : PlayfieldTest
 	[InlineData(ePickupType.ePickUpType_Health, 1f, 0, 0, 5f)]
 	public void Pickup_AddsItsKindAndHealsNoPastFull(ePickupType eType, float fHurt, int nScore, int nAmmo, float fHealth)
 	{
-		DataManager dm = Boot();
+		DataManager dm = BootGame();
 		GameObject item = Trigger("Item", 3);
 		item.AddComponent<MeshRenderer>();
 		Add<itemPickup>(item, p => { p.ItemType = eType; p.nGoldAmount = 50; p.nAmmoAmount = 3; p.fHealthIncrease = 2f; });
