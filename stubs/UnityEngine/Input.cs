@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Down(key); }
 		public static bool GetKeyUp(KeyCode key) { return Up(key); }
 		public static bool GetMouseButtonDown(int button) { return Down(button); }
