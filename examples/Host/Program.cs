@@ -34,7 +34,8 @@ public static class Program
 		loader.levelToLoad = "mainmenu";
 	}
 
-	static void BuildMainMenu()
+	// The menu scene (the tests build it the same way).
+	public static MainMenu BuildMainMenu()
 	{
 		GameObject menuObject = new GameObject("MainMenu");
 		menuObject.active = false;
@@ -59,6 +60,7 @@ public static class Program
 		Make("Run0", running);
 		Make("Run1", running);
 		menuObject.active = true;
+		return menu;
 	}
 
 	static void BuildLoadScreen()
@@ -85,7 +87,7 @@ public static class Program
 	public static int Main()
 	{
 		Engine.RegisterScene("SplashScreen", BuildSplash);
-		Engine.RegisterScene("mainmenu", BuildMainMenu);
+		Engine.RegisterScene("mainmenu", () => BuildMainMenu());
 		Engine.RegisterScene("LoadScreen", BuildLoadScreen);
 
 		Console.WriteLine("[host] loading SplashScreen");

@@ -17,39 +17,6 @@ public class SplashDone : MonoBehaviour
 // Boot (MainGame), main menu, loading screen, splash and the Facebook post.
 public class BootMenuTests : GameTest
 {
-	static T Button<T>(string name) where T : UIButton
-	{
-		return Make(name).AddComponent<T>();
-	}
-
-	// The menu scene, as the host builds it (after the boot frame, as the splash scene comes first).
-	static MainMenu BuildMenu()
-	{
-		GameObject go = Make("MainMenu");
-		go.active = false;
-		MainMenu menu = go.AddComponent<MainMenu>();
-		menu.theStartButton = Button<UIActionBtn>("Start");
-		menu.theFaceBook = Button<UIActionBtn>("Facebook");
-		menu.theYouTube = Button<UIActionBtn>("YouTube");
-		menu.theTwitter = Button<UIActionBtn>("Twitter");
-		menu.theOpenFeint = Button<UIActionBtn>("OpenFeint");
-		menu.theAldaZaLogo = Button<UIActionBtn>("Logo");
-		menu.theEasyButton = Button<UIRadioBtn>("Easy");
-		menu.theMediumButton = Button<UIRadioBtn>("Medium");
-		menu.theHardButton = Button<UIRadioBtn>("Hard");
-		menu.theMediumButton.Value = true;
-		menu.theCredits = Make("Credits");
-		menu.theCredits.active = false;
-		menu.BlockInput = Make("BlockInput");
-		Make("Loading Assets", menu.BlockInput.transform).AddComponent<TextMesh>();
-		Transform running = Make("ZorroRunning", menu.BlockInput.transform).transform;
-		Make("Background", menu.BlockInput.transform);
-		Make("Run0", running);
-		Make("Run1", running);
-		go.active = true;
-		return menu;
-	}
-
 	// Without a cached bundle, one too small to use stands in (no network in tests).
 	MainMenu BootToMenu()
 	{
@@ -58,7 +25,7 @@ public class BootMenuTests : GameTest
 			CacheMusicBundle(false);
 		}
 		BootGame();
-		return BuildMenu();
+		return Program.BuildMainMenu();
 	}
 
 	static int Calls(string s)
