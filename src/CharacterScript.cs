@@ -621,10 +621,10 @@ public class CharacterScript : MonoBehaviour
 	
 	// ---------------- rope swing ----------------
 	
-	// Takes hold of a swing point (tagged SwingPoint) above and within reach.
+	// In the air, takes hold of a swing point (tagged SwingPoint) above and within reach.
 	public void GotaSwing()
 	{
-		if (SwingState == SWINGSTATES.SWING_SWINGING || fNoSwingTime > 0.0f || MovementState == MOVEMENTSTATE.CLIMBING)
+		if (bIsOnGround || SwingState == SWINGSTATES.SWING_SWINGING || fNoSwingTime > 0.0f || MovementState == MOVEMENTSTATE.CLIMBING)
 		{
 			return;
 		}

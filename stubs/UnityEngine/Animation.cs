@@ -3,14 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, ClampForever = 8 }
 
 	public class AnimationEvent
 	{
 		public float time;
 		public string functionName;
 		public float floatParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class AnimationClip : Object
@@ -54,7 +53,7 @@ namespace UnityEngine
 		{
 			foreach (AnimationEvent e in clip.events)
 				if ((e.time == a ? bFromA : a <= b ? e.time > a : e.time < a) && (a <= b ? e.time <= b : e.time >= b))
-					anim.gameObject.SendMessage(e.functionName, e.objectReferenceParameter != null ? (object)e.objectReferenceParameter : e.floatParameter);
+					anim.gameObject.SendMessage(e.functionName, e.floatParameter);
 		}
 	}
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Transform transform { get; internal set; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -66,18 +65,17 @@ namespace UnityEngine
 			return comps.FirstOrDefault(c => { for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type) return true; return false; });
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			List<T> list = new List<T>();
-			CollectInChildren(list, includeInactive);
+			CollectInChildren(list);
 			return list.ToArray();
 		}
-		void CollectInChildren<T>(List<T> list, bool includeInactive) where T : Component
+		void CollectInChildren<T>(List<T> list) where T : Component
 		{
-			if (!isActive && !includeInactive) return;
+			if (!isActive) return;
 			list.AddRange(comps.OfType<T>());
-			foreach (Transform c in transform.children) c.go.CollectInChildren(list, includeInactive);
+			foreach (Transform c in transform.children) c.go.CollectInChildren(list);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

@@ -39,7 +39,7 @@ namespace UnityEngine
 			float best = distance;
 			foreach (Collider c in All())
 			{
-				if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if ((layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				Vector3 min, max;
 				c.GetBox(out min, out max);
