@@ -67,8 +67,7 @@ namespace UnityEngine
 			Send("LateUpdate");
 			Send("OnGUI");
 			StepMedia(Time.deltaTime);
-			foreach (KeyValuePair<Object, double> d in destroyQueue.ToArray())
-				if (Time.Reached(d.Value) && destroyQueue.Remove(d)) DestroyNow(d.Key);
+			DestroyDue();
 			foreach (Load l in loadQueue.ToArray())
 			{
 				loadQueue.Remove(l);
@@ -82,9 +81,14 @@ namespace UnityEngine
 				if (l.op != null) l.op.isDone = true;
 			}
 			// Destroys asked for by the loaded scene's Awake are done before the next frame starts it.
+			DestroyDue();
+			Input.EndFrame();
+		}
+
+		static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, double> d in destroyQueue.ToArray())
 				if (Time.Reached(d.Value) && destroyQueue.Remove(d)) DestroyNow(d.Key);
-			Input.EndFrame();
 		}
 
 		public static void Pause(bool pause) { foreach (MonoBehaviour m in Running()) Call(m, "OnApplicationPause", pause); }
