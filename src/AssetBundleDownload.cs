@@ -48,6 +48,7 @@ public class AssetBundleDownload : MonoBehaviour {
 	
 	
 	public void DownLoadAssetBundle(string sThePackageName){
+		if (theDownload != null) return;
 		
 		string sCachedAssetBundle = Application.persistentDataPath + "/" + sThePackageName;
 		

@@ -272,7 +272,7 @@ public class BossAI : MonoBehaviour {
 
 		if (theInGameHud) {
 			if (fSightRange > fThisFrameDistance) {
-				if (fBossHealthBarY == theInGameHud.theBossHealthOverLay.transform.localPosition.y && bFoundInGameGui) {
+				if (fBossHealthBarY == theInGameHud.theBossHealthOverLay.transform.localPosition.y) {
 				theInGameHud.theBossHealthOverLay.gameObject.active = true;
 				theInGameHud.theBossHealth.gameObject.active = true;
 				}

@@ -93,6 +93,7 @@ public static class Program
 		Console.WriteLine("[host] loading SplashScreen");
 		Application.LoadLevel("SplashScreen");
 		Engine.Frame();
+		Engine.Frame();
 
 		string sUrl = Environment.GetEnvironmentVariable("ASSET_BUNDLE_URL");
 		if (!string.IsNullOrEmpty(sUrl))

@@ -31,7 +31,7 @@ public class UIButton : SpriteRoot
 
 	public virtual void OnInput(ref POINTER_INFO ptr)
 	{
-		if (!m_controlIsEnabled || IsHidden())
+		if (!m_controlIsEnabled || IsHidden() || !gameObject.active)
 			return;
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS)
 			SetControlState(CONTROL_STATE.ACTIVE);
@@ -95,7 +95,7 @@ public class UIRadioBtn : UIButton
 	public override void OnInput(ref POINTER_INFO ptr)
 	{
 		base.OnInput(ref ptr);
-		if (m_controlIsEnabled && !IsHidden() && ptr.evt == whenToInvoke)
+		if (m_controlIsEnabled && !IsHidden() && gameObject.active && ptr.evt == whenToInvoke)
 			Value = true;
 	}
 }

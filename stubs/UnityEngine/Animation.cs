@@ -10,6 +10,15 @@ namespace UnityEngine
 		public float time;
 		public string functionName;
 		public float floatParameter;
+		public int intParameter;
+		public string stringParameter;
+		public Object objectReferenceParameter;
+
+		// The parameter whose type the receiving method takes.
+		internal object Parameter(System.Type t)
+		{
+			return t == typeof(float) ? floatParameter : t == typeof(int) ? intParameter : t == typeof(string) ? stringParameter : (object)objectReferenceParameter;
+		}
 	}
 
 	public class AnimationClip : Object
@@ -53,7 +62,7 @@ namespace UnityEngine
 		{
 			foreach (AnimationEvent e in clip.events)
 				if ((e.time == a ? bFromA : a <= b ? e.time > a : e.time < a) && (a <= b ? e.time <= b : e.time >= b))
-					anim.gameObject.SendMessage(e.functionName, e.floatParameter);
+					anim.gameObject.SendMessage(e.functionName, e);
 		}
 	}
 

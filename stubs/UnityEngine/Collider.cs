@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine API: colliders, each an axis-aligned box placed and scaled by its transform.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -39,13 +40,19 @@ namespace UnityEngine
 
 		internal override Vector3 BoxSize { get { return new Vector3(1f, 2f, 1f); } }
 
+		// Moves in steps shorter than half the box, pushing out after each, so a long move stops at what it meets.
 		public void Move(Vector3 motion)
 		{
-			transform.position += motion;
 			isGrounded = false;
-			foreach (Collider c in Physics.Solids(this, Physics.All()))
-				if (Physics.PushOut(this, c, 0) == 2)
-					isGrounded = true;
+			List<Collider> solids = Physics.Solids(this, Physics.All());
+			int n = 1 + (int)(motion.magnitude / 0.25f);
+			for (int i = 0; i < n; i++)
+			{
+				transform.position += motion / n;
+				foreach (Collider c in solids)
+					if (Physics.PushOut(this, c, 0) == 2)
+						isGrounded = true;
+			}
 		}
 	}
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
 				if (!l.additive)
 					foreach (GameObject g in objects.ToArray())
 						if (g.transform.parentT == null && !g.keep && !g.asset) DestroyNow(g);
-				Application.loadedLevelName = l.level;
+				if (!l.additive) Application.loadedLevelName = l.level;
 				Action build;
 				if (scenes.TryGetValue(l.level, out build)) build();
 				Debug.Log("Loaded level " + l.level);
@@ -132,6 +132,7 @@ namespace UnityEngine
 		{
 			MethodInfo mi = Find(m.GetType(), name);
 			ParameterInfo[] ps = mi.GetParameters();
+			if (ps.Length == 1 && arg is AnimationEvent) arg = ((AnimationEvent)arg).Parameter(ps[0].ParameterType);
 			object[] args = ps.Length == 0 ? null : new object[] { arg == null && ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : arg };
 			try { return mi.Invoke(m, args); }
 			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }

@@ -179,11 +179,23 @@ public class BootMenuTests : GameTest
 		Assert.Equal("Level 3-1", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void J05_SplashSprite_TexturesFadeInOutThenTellsTargetAndGoes()
+	// The splash asks for the bundle each frame until its textures come: one download (from the server on a
+	// first launch, else from the cache) answers, and the music stays for the menu.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void J05_SplashSprite_DownloadedTexturesFadeInOutThenTellsTargetAndGoes(bool bCached)
 	{
-		CacheMusicBundle(true);
-		BootGame(0);
+		BootGame();
+		AssetBundleDownload dl = MainGame.GetDownloadManager;
+		if (bCached)
+		{
+			CacheMusicBundle(true);
+		}
+		else
+		{
+			dl.SetAssetPackageIPLocation = Serve(MusicBundle(true));
+		}
 		GameObject splash = Make("Splash");
 		SplashDone done = Make("Target").AddComponent<SplashDone>();
 		SpriteBase[] sprites = new SpriteBase[2];
@@ -199,6 +211,7 @@ public class BootMenuTests : GameTest
 			s.eventTarget = done.gameObject;
 			s.onCompleteFunction = "Done";
 		});
+		Assert.True(UntilInTime(() => dl.GetMessage == "Done.", 0.001f));
 		Frames(30, 0.1f);
 		Assert.Equal("Splash_01", sprites[0].renderer.material.mainTexture.name);
 		Assert.Equal("Splash_02", sprites[1].renderer.material.mainTexture.name);
@@ -209,6 +222,9 @@ public class BootMenuTests : GameTest
 		Frames(16, 0.1f);
 		Assert.False(splash);
 		Assert.Equal(1, done.nTold);
+		Assert.False(dl.GetFailedStatus);
+		Assert.Equal(sMusicClips, System.Array.ConvertAll(dl.GetMusicOfZorro, c => c.name));
+		Assert.Equal(3, dl.GetSplashScreens.Length);
 	}
 
 	[Theory]

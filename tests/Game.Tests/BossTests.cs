@@ -92,18 +92,39 @@ public class BossTests : FoeTest
 	{
 		Highwayman boss = Boss<Highwayman>("Highwayman", x, 2, b => b.fStopMoveRange = fStopMoveRange, "Attack", "AttackVariation", "Death", "Idle", "Run", "Dmg_Front", "Dmg_Back", "Block", "SpecialAttack", "FrFlipJump");
 		boss.tBloodSpurt = boss.transform;
+		// his swings send a clip event and an int event to the rig's sounds
+		GameObject rig = boss.transform.GetChild(0).gameObject;
+		for (int i = 1; i <= 3; i++)
+		{
+			Resources.Register("AudioClips/Desert Boss/DesertBoss_Attack_" + i, new AudioClip { name = "DesertBoss_Attack_" + i });
+		}
+		foreach (string s in new[] { "Attack", "AttackVariation" })
+		{
+			rig.animation[s].clip = new AnimationClip { length = 0.5f, events = new[] {
+				new AnimationEvent { time = 0.1f, functionName = "PlaySoundRandPitch", objectReferenceParameter = new AudioClip() },
+				new AnimationEvent { time = 0.2f, functionName = "PlayRandomSoundByType", intParameter = (int)BossAI.eSoundType.eSoundType_Attack } } };
+		}
+		rig.AddComponent<AudioSource>();
+		Add<BossAnimSound>(rig, a => a.pBoss = boss.transform);
 		return boss;
 	}
 
 	[Fact]
 	public void J13_GenericBoss_ApproachesHurtsTakesHitsDiesAndEndsTheLevel()
 	{
+		MakeCamera(new Vector3(0, 2, -20));
 		Scene();
 		GenericBoss boss = Boss<GenericBoss>("Boss", 12, 2, null, "Attack", "Death", "Idle", "Walk", "Dmg_Front", "Block", "SpecialAttack");
 		Frames(1);
 		AssertBar(2, Color.green);
 		Assert.True(Until(() => thePlayer.HitPoints < 5, 200));
 		Assert.InRange(boss.transform.position.x, 0.9f, 3);
+		// killed by him (which hides the bar), the player respawns at the start; in his sight, the bar shows again
+		thePlayer.HitPoints = 1;
+		Assert.True(Until(() => thePlayer.HitPoints <= 0, 300));
+		Assert.True(Until(() => thePlayer.HitPoints == 5, 150));
+		Frames(1);
+		AssertBar(2, Color.green);
 		Strike(() => true);
 		Assert.Equal(1, boss.fHitpoints);
 		AssertBar(1, Color.yellow);
@@ -156,6 +177,9 @@ public class BossTests : FoeTest
 		Assert.True(Until(() => thePlayer.HitPoints < 5, 200));
 		Assert.InRange(boss.transform.position.x, 0.9f, 4);
 		Frames(25);
+		AudioSource sounds = boss.transform.GetChild(0).audio;
+		Assert.NotEqual(1, sounds.pitch);
+		Assert.StartsWith("DesertBoss_Attack_", sounds.clip.name);
 		Assert.InRange(thePlayer.transform.position.x, -6, -3);
 		Strike(() => boss.transform.position.x - thePlayer.transform.position.x < 4.5f);
 		Assert.Equal(1, boss.fHitpoints);

@@ -220,7 +220,8 @@ public class EnemyTests : FoeTest
 		Assert.Equal(4, thePlayer.HitPoints);
 		Until(() => !thePlayer.InputIsPaused(), 30);
 		Input.SetKey(KeyCode.A, true);
-		Assert.True(Until(() => thePlayer.transform.position.x < bat.transform.position.x - 2, 200));
+		// the bat flies left at up to 5.9 units a second, so the player gains on it slowly
+		Assert.True(Until(() => thePlayer.transform.position.x < bat.transform.position.x - 2, 400));
 		Assert.Equal(4, thePlayer.HitPoints);
 	}
 

@@ -203,14 +203,19 @@ public class HudTests : GameTest
 		Assert.True(thePlayer.GrabfCurrentTime > fTime);
 	}
 
-	// The end of the level asks about Facebook; yes posts the result, either way the review shows
-	// the times and scores and runs the achievement checks; Exit goes back to the level select.
+	// The end of the level asks about Facebook (hidden before it, yes and no take no press); yes posts the
+	// result, either way the review shows the times and scores and runs the achievement checks; Exit goes
+	// back to the level select.
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
 	public void Hud_EndOfLevelAsksFacebookShowsReviewAndExitsToLevelSelect(bool bYes)
 	{
 		Level(60);
+		Press(bYes ? theHud.theYesButton : theHud.theNoButton);
+		Frames(1);
+		Assert.NotEqual("Review", theHud.theTitleForPause.text);
+		Assert.Empty(ServiceStore.Achievements);
 		MainGame.EndLevel(thePlayer.collider);
 		Frames(1);
 		Assert.Equal("Post results \n to Facebook", theHud.theTitleForPause.text);

@@ -239,16 +239,23 @@ public class MenuExtrasTests : GameTest
 	{
 		CacheMusicBundle(true);
 		AudioSource music = null;
+		Engine.RegisterScene("InGameHud", () => Make("InGameHudCamera"));
 		Engine.RegisterScene(sScene, () =>
 		{
+			// a level's own MainGame loads the HUD over it
+			if (sScene.StartsWith("Level "))
+			{
+				BootGame(0, MainGame.eTypeofScene.eLevel);
+			}
 			GameObject go = Make("SoundManager");
 			music = go.AddComponent<AudioSource>();
 			Add<SoundManager>(go, s => s.AudioMusic = music);
 		});
 		BootGame();
-		MainGame.GetDownloadManager.DownLoadAssetBundle(sMusicBundle);
 		Application.LoadLevel(sScene);
-		Frames(10);
+		Frames(2);
+		MainGame.GetDownloadManager.DownLoadAssetBundle(sMusicBundle);
+		Frames(8);
 		Assert.False(music.isPlaying);
 		Frames(100);
 		Assert.Equal(sClip, music.clip.name);
@@ -256,7 +263,7 @@ public class MenuExtrasTests : GameTest
 		Assert.Equal(0.2f, music.volume, 3);
 	}
 
-	// Bruiser idles (sight 0) right of the standing player; its puppet's smash clip sends the events.
+	// Bruiser idles (sight 0) right of the standing player; its puppet's smash clip sends the events, with a clip, an int and a float.
 	[Theory]
 	[InlineData(8f, 4f)]
 	[InlineData(12f, 5f)]
@@ -281,7 +288,8 @@ public class MenuExtrasTests : GameTest
 			length = 1,
 			events = new[]
 			{
-				new AnimationEvent { time = 0.1f, functionName = "PlayRandomAttackSound" },
+				new AnimationEvent { time = 0.05f, functionName = "PlayLoopSound", objectReferenceParameter = new AudioClip() },
+				new AnimationEvent { time = 0.1f, functionName = "PlayRandomSoundByType", intParameter = (int)BossAI.eSoundType.eSoundType_Attack },
 				new AnimationEvent { time = 0.2f, functionName = "DoCameraShake", floatParameter = 0.5f },
 				new AnimationEvent { time = 0.3f, functionName = "FireShockWave" }
 			}
@@ -302,6 +310,7 @@ public class MenuExtrasTests : GameTest
 			fShake = Mathf.Max(fShake, (cam.transform.position - rest).magnitude);
 		}
 		Assert.StartsWith("Boss_Attack_", audio.clip.name);
+		Assert.True(audio.loop);
 		Assert.InRange(fShake, 0.001f, 0.2001f);
 		Assert.Equal(fHitPoints, player.HitPoints);
 		Frames(30);

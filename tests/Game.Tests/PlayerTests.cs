@@ -370,7 +370,7 @@ public class PlayerTests : PlayerScene
 	}
 
 	[Fact]
-	public void MoveCharacter_RunButtonsTurnAndRunTheSprite_JumpLifts()
+	public void MoveCharacter_StandsOnItsFloor_RunButtonsTurnAndRunTheSprite_JumpLifts()
 	{
 		MakeGround();
 		GameObject go = Make("Sprite", null, new Vector3(0, 1, 0));
@@ -381,7 +381,9 @@ public class PlayerTests : PlayerScene
 		Transform cam = Make("Cam", go.transform).transform;
 		go.AddComponent<moveCharacter>().localCamera = cam;
 		go.active = true;
-		Frames(3);
+		Frames(500);
+		Assert.Equal(1, go.transform.position.y, 3);
+		Assert.True(go.GetComponent<CharacterController>().isGrounded);
 		Input.SetButton("Run Left", true);
 		Frames(2);
 		Assert.Equal("turn", spr.curAnim);
