@@ -72,9 +72,11 @@ namespace UnityEngine
 			{
 				loadQueue.Remove(l);
 				if (!l.additive)
+				{
 					foreach (GameObject g in objects.ToArray())
 						if (g.transform.parentT == null && !g.keep && !g.asset) DestroyNow(g);
-				if (!l.additive) Application.loadedLevelName = l.level;
+					Application.loadedLevelName = l.level;
+				}
 				Action build;
 				if (scenes.TryGetValue(l.level, out build)) build();
 				Debug.Log("Loaded level " + l.level);
