@@ -83,10 +83,10 @@ public class AIBase : MonoBehaviour
 						theTarget.GetComponent<CharacterScript>().RemoveEnemyFromList(transform);
 				}
 
-						if(fHealth < 1)
+						if(fHealth < 1 && fHealth + nDamage >= 1)
 						{
-							// Counts a kill once health drops below 1, for example 1 health minus
-							// 1 damage.
+							// Counts a kill on the hit that drops health below 1, for example 1
+							// health minus 1 damage; later hits on the dead enemy count none.
 							MainGame.GetDataManager.GrabAchievement.SetEnemyKillCount++;
 						}
 						else

@@ -128,6 +128,8 @@ void FixedUpdate ()
 		if(!theTarget)
 		{
 				GameObject found = GameObject.FindGameObjectWithTag("Player");
+				if(!found)
+						return;
 				
 				theTarget = found.transform;
 		}	

@@ -259,6 +259,7 @@ public class AIScript : CharacterScript
 	
 	private void OnCollisionEnter(Collision collision)	
 	{
+		if (tag == "Player") OnColliderEnter(collision.collider);
 		bool HitDeath = collision.gameObject.tag == "Death";
 		bool HitDeathWater = collision.gameObject.tag == "DeathWater";
 		if (HitDeath || HitDeathWater)

@@ -54,12 +54,12 @@ public class AssetBundleDownload : MonoBehaviour {
 		
 		if (File.Exists(sCachedAssetBundle)) {
 			Debug.Log("From File");
-			StartCoroutine(IEGetLocalBundle(sThePackageName));
+			StartCoroutine("IEGetLocalBundle", sThePackageName);
 		}
 		else {
 			//Load assets from web!
 			Debug.Log("From IP");
-			StartCoroutine(IEDownLoadAssetBundle(sThePackageName));
+			StartCoroutine("IEDownLoadAssetBundle", sThePackageName);
 		}
 
 	}

@@ -97,7 +97,7 @@ public void LaunchAttack (Transform enemy){
 		vYIntercept.y = transform.position.y;
 		Vector3 vDistanceFromMeToYIntercept = transform.position - vYIntercept;
 		float fDistFromMeYIntercept	= vDistanceFromMeToYIntercept.magnitude;
-		float angle	= Mathf.Cos(fDistFromMeYIntercept/dist);
+		float angle	= Mathf.Acos(fDistFromMeYIntercept/dist);
 		if (angle > 0.62831855f && transform.position.y < enemyCScript.position.y){
 			AttackAngle = ATTACKANGLE.HIGH;
 		}

@@ -71,7 +71,7 @@ public class BossAI : MonoBehaviour {
 	protected virtual float PlayAnimation(string clipName) {
 
 		if (null != bossAnimation) {
-			if (null != bossAnimation[clipName].clip) {
+			if (null != bossAnimation[clipName] && null != bossAnimation[clipName].clip) {
 				sCurrentAnim = clipName;
 				bossAnimation.Play(clipName);
 				return Mathf.Abs(bossAnimation[clipName].length / bossAnimation[clipName].speed);
@@ -115,14 +115,16 @@ public class BossAI : MonoBehaviour {
 		if (playerTransform)
 			pCharScript = playerTransform.GetComponent<CharacterScript>();
 
-		if (MainGame.GetDataManager != null) {
+		if (MainGame.GetDataManager != null && !bSpeedScaled) {
 			fMoveSpeed = MainGame.GetDataManager.SetDifficulty4Enemies(fMoveSpeed);
+			bSpeedScaled = true;
 		}
 	}
 	
 	// health bar
 	float fBossHealthBarY;
 	bool bFoundInGameGui;
+	bool bSpeedScaled;
 	float fScaleXofHealthBar;
 	protected bool bMoviePlayed;
 	

@@ -187,6 +187,7 @@ public class BossAnimSound : MonoBehaviour {
 		AudioClip sound = ((AudioClip)Resources.Load(sRoot + sRand));
 		if(sound) {
 			audio.clip = sound;
+			audio.loop = false;
 			audio.Play();
 		}
 		

@@ -267,7 +267,7 @@ public class Bruiser : BossAI {
 		bHitWall = Physics.Raycast(transform.position, Vector3.right * fDirForCheck, out hit, 2.5f, (int)pCharScript.GetGroundCheck());
 		
 		
-		bool bIsCloseBy = Mathf.Abs(yDiff) < 2.5f || yDiff <= 2.5f;
+		bool bIsCloseBy = Mathf.Abs(yDiff) < 2.5f;
 		bool bStartMoveToPoint = sCurrentAnim != SPC_ANIM && !bInJump && bHitWall == true;
 		bool bIsBetweenZorroAndWall = IsBetweenZorroAndWall();
 		

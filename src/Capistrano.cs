@@ -285,7 +285,7 @@ public class Capistrano : BossAI {
 					transform.localScale = theScale;
 					
 					Quaternion theRot = transform.localRotation;
-					theRot.y = 180.0f;
+					theRot = Quaternion.Euler(theRot.eulerAngles.x, 180.0f, theRot.eulerAngles.z);
 					transform.localRotation = theRot;
 					
 					eCurrentDirection = eDirection.eDirection_Right;
@@ -302,7 +302,7 @@ public class Capistrano : BossAI {
 					transform.localScale = theScale;
 					
 					Quaternion theRot = transform.localRotation;
-					theRot.y = 0.0f;
+					theRot = Quaternion.Euler(theRot.eulerAngles.x, 0.0f, theRot.eulerAngles.z);
 					transform.localRotation = theRot;
 					
 					eCurrentDirection = eDirection.eDirection_Left;
@@ -339,7 +339,7 @@ public class Capistrano : BossAI {
 			{
 				if(theAnimation[sAnim_AttackSP].time > 0.4f && bOneBullet && !GameObject.FindGameObjectWithTag("Bullet") )
 				{
-					Instantiate(theBullet, theGunHand.position + new Vector3(0,0.01f,0), new Quaternion(0,0,0,0));
+					Instantiate(theBullet, theGunHand.position + new Vector3(0,0.01f,0), Quaternion.identity);
 				}
 				
 			}
@@ -436,7 +436,7 @@ public class Capistrano : BossAI {
 	
 	void CheckToDisableSword()
 	{
-		if(GetState() == eBossState.Searching)
+		if(GetState() == eBossState.Searching && !theAnimation.IsPlaying(sAnim_Attack2))
 		{
 			theSword.gameObject.active = false;	
 		}

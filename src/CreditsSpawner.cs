@@ -104,6 +104,7 @@ public class CreditsSpawner : MonoBehaviour
 	
 	int nIndex = 0;
 	int nLastLineIndex = -1;
+	int nRestingLineIndex = -1;
 	float fTimeLeft = 0.0f;
 	float fYHeight = 350.0f;
 	
@@ -172,6 +173,7 @@ public class CreditsSpawner : MonoBehaviour
 		eCurState = eCreditsState.eCreditsState_Running;
 		bLastLine = false;
 		nLastLineIndex = -1;
+		nRestingLineIndex = -1;
 	}
 	
 	void HandleCreditUpdate()
@@ -200,6 +202,7 @@ public class CreditsSpawner : MonoBehaviour
 						if(Vector3.zero != pThisLine[i].rigidbody.velocity)
 						{
 							pThisLine[i].rigidbody.velocity = Vector3.zero;
+							nRestingLineIndex = i;
 							
 							bLastLine = false;
 							nLastLineIndex = -1;
@@ -260,7 +263,7 @@ public class CreditsSpawner : MonoBehaviour
 		{
 			for(int i = 0; i < MAX_NUM_STRINGS; i++)
 			{
-				if(pThisLine[i])
+				if(pThisLine[i] && nRestingLineIndex != i)
 				{
 					ApplyMovement(ref pThisLine[i]);
 				}	

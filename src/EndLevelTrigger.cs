@@ -41,7 +41,8 @@ public class EndLevelTrigger : MonoBehaviour
 		}
 		if ( !bMoviePlayed 
 			&& MainGame.GetDataManager != null 
-			&& bClear)
+			&& bClear
+			&& theObject.tag == "Player" )
 		{
 			string path = string.Empty;
 			if( MainGame.GetDataManager.GetCurrentSceneName == "Level 2-2" )
@@ -86,7 +87,8 @@ public class EndLevelTrigger : MonoBehaviour
 				{
 					theAI.SetMovementDirection( MOVEDIR.STOP_DIRECTION );
 				}
-				MainGame.GetDataManager.GetCurrentSceneName = sNextSegmentToLoad;
+				if( MainGame.GetDataManager != null )
+					MainGame.GetDataManager.GetCurrentSceneName = sNextSegmentToLoad;
 				
 				ClearLevel();
 				

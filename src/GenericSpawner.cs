@@ -33,7 +33,7 @@ public class GenericSpawner : MonoBehaviour
 	
 	private bool IsWithinDistance()
 	{
-		if(Vector3.Distance(transform.position, thePlayer.transform.position) < distance)
+		if(thePlayer && Vector3.Distance(transform.position, thePlayer.transform.position) < distance)
 		{
 			return true;
 		}

@@ -18,6 +18,8 @@ public class IntermittentFPS : MonoBehaviour
 	
 	void Start()
 	{
+		_text = GetComponent<GUIText>();
+		
 		if(!on)
 		{
 			Destroy(gameObject); //Don't run if we're off
@@ -26,8 +28,6 @@ public class IntermittentFPS : MonoBehaviour
 		
 		//Move onto the screen
 		transform.position = new Vector3(0.5f, 0.1f, 0);
-		
-		_text = GetComponent<GUIText>();
 	}
 	
 	void Update()

@@ -89,7 +89,7 @@ public class LevelSelect : MonoBehaviour
 		fZoomInValue = theCamera.camera.orthographicSize;
 		
 		
-		if (MainGame.GetDataManager.GrabAchievement != null && MainGame.GetDataManager.GrabAchievement.GetShowAchievements)
+		if (MainGame.GetDataManager != null && MainGame.GetDataManager.GrabAchievement != null && MainGame.GetDataManager.GrabAchievement.GetShowAchievements)
 		{
 			
 		}
@@ -267,6 +267,7 @@ public class LevelSelect : MonoBehaviour
 			if (bMinusOn && theCamera.camera.orthographicSize <= fZoomOutValue)
 			{
 				bZoom = true;
+				bPlusOn = false;
 				
 				vZoomInValue = theCamera.transform.localPosition;
 				
@@ -291,6 +292,7 @@ public class LevelSelect : MonoBehaviour
 			else if (bPlusOn && theCamera.camera.orthographicSize >= fZoomInValue)
 			{
 				bZoom = true;
+				bMinusOn = false;
 				
 				theCurrentZoomState = eTouchZone.UP;
 			}

@@ -61,7 +61,7 @@ public class PackChildArtwork : MonoBehaviour {
 	            combine.Add(ci);
 				filters[i].gameObject.active = false;
 			}
-			else if(atlasNonCombined && filters[i].gameObject.CompareTag(_noCombineTag) && _noCombineTag != string.Empty){	
+			else if(!filters[i].CompareTag(_noCombineTag) || atlasNonCombined){	
 				childRenderers[i].material = newMaterial;
 				
 			}

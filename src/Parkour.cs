@@ -213,13 +213,13 @@ public class Parkour
         }
         if (TOP_HIT_MISS != nTopHit)
         {
-            // For leap rows -3 to 0, a 2-unit downward ray checks for ground just beside the
+            // For leap rows -3 to 0, a 2-unit downward ray checks for ground just ahead of the
             // character; finding ground cancels the vault.
             if (nTopHit < 1)
             {
                 Vector3 vMid = pPlayer.transform.position;
                 vMid.x = (vMid.x + lastGoodHit.point.x) * 0.5f;
-                if (Physics.Raycast(pPlayer.transform.position + new Vector3(0.3f, 0.0f, 0.0f), -Vector3.up, out rcHit, 2.0f, pCharScript.GetGroundCheck()))
+                if (Physics.Raycast(pPlayer.transform.position + new Vector3(0.3f * fDir, 0.0f, 0.0f), -Vector3.up, out rcHit, 2.0f, pCharScript.GetGroundCheck()))
                 {
                     return false;
                 }

@@ -190,7 +190,7 @@ public class SoundManager : MonoBehaviour
 			AudioMusic.clip = theMusics[0];
 			break;
 		}
-		AudioMusic.volume = 1.0f;
+		AudioMusic.volume = VOLUME_MIN;
 		AudioMusic.loop = true;
 	}
 	#endregion

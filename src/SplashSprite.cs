@@ -146,7 +146,9 @@ public class SplashSprite : MonoBehaviour
 			FeedTexturesToAnims();
 			if(bDone)
 			{
-			    // Starts again from fully transparent now that the textures are in place.
+			    // Starts again from fully transparent now that the textures are in place, ending the fade
+			    // that Start began.
+			    iTween.Stop(gameObject);
 			    UpdateImageAlpha(0f);
 			    StartFadeIn();
 			}

@@ -28,7 +28,7 @@ public class TorchGlow : MonoBehaviour {
 		StartCoroutine(SetNextRandomRange());
 	}
 
-	void Start () {
+	void OnEnable () {
 		meshFilter = gameObject.AddComponent<MeshFilter>();
 		Mesh m = new Mesh();
 		m.name = "Torch Filter";
@@ -43,7 +43,7 @@ public class TorchGlow : MonoBehaviour {
 		for (int i = 1; i < 13; ++i)
 		{
 			// vertices are 30-degrees apart
-			Vector3 pos = transform.position + trans.InverseTransformPoint(new Vector3(Mathf.Cos(Mathf.Deg2Rad * i * 30.0f),
+			Vector3 pos = trans.InverseTransformPoint(transform.position + new Vector3(Mathf.Cos(Mathf.Deg2Rad * i * 30.0f),
 			                                                                           Mathf.Sin(Mathf.Deg2Rad * i * 30.0f), 0.0f) * range);
 			verts[i] = pos;
 			Vector2 uv = new Vector2(0.5f, 0.5f) + new Vector2(Mathf.Cos(Mathf.Deg2Rad * i * 30.0f),
@@ -105,6 +105,7 @@ public class TorchGlow : MonoBehaviour {
 		DestroyImmediate(meshFilter.mesh);
 		Destroy(gameObject.GetComponent<MeshFilter>());
 		
+		DestroyImmediate(renderer.sharedMaterial.mainTexture);
 		DestroyImmediate(renderer.sharedMaterial);
 		Destroy(gameObject.GetComponent<MeshRenderer>());
 	}
@@ -118,8 +119,8 @@ public class TorchGlow : MonoBehaviour {
 
 			for (int i = 1; i < verts.Length; ++i)
 			{
-				Vector3 pos = trans.position + trans.InverseTransformPoint(new Vector2(Mathf.Cos(Mathf.Deg2Rad * i * 30.0f),
-				                                                                       Mathf.Sin(Mathf.Deg2Rad * i * 30.0f)) * currentDist);
+				Vector3 pos = trans.InverseTransformPoint(trans.position + new Vector3(Mathf.Cos(Mathf.Deg2Rad * i * 30.0f),
+				                                                                       Mathf.Sin(Mathf.Deg2Rad * i * 30.0f), 0.0f) * currentDist);
 				verts[i] = pos;
 			}
 
@@ -142,7 +143,7 @@ public class TorchGlow : MonoBehaviour {
 		if (renderer != null)
 		{
 			currentColor = Color.Lerp(torchColor, variantColor, Random.Range(0, 0.2f));
-			renderer.material.SetColor("_Emission", currentColor);
+			renderer.sharedMaterial.SetColor("_Emission", currentColor);
 		}
 		yield return new WaitForSeconds(nextTime);
 		StartCoroutine(SetNextRandomRange());

@@ -160,7 +160,9 @@ public class Tutorials : MonoBehaviour
         {
             thePlayerAI = thePlayer.GetComponent<AIScript>();
 
-            if (thePlayerAI.bIsOnGround && TutorialMode != eTutorials.eTutorials_ZSwipe)
+            if (thePlayerAI.bIsOnGround && TutorialMode != eTutorials.eTutorials_ZSwipe && TutorialMode != eTutorials.eTutorials_Attach
+                && TutorialMode != eTutorials.eTutorials_JumpClimbLeft && TutorialMode != eTutorials.eTutorials_JumpClimbRight
+                && TutorialMode != eTutorials.eTutorials_ReleaseFromSwing)
             {
                 bTurnOnSwipeCheck = true;
 
@@ -525,6 +527,7 @@ public class Tutorials : MonoBehaviour
                 TurnOffElements4Tutorial();
                 thePlayerAI.CheckBlockStuffs();
                 StartCoroutine(this.WaitToReleaseBlock(1.0f));
+                bTurnOnSwipeCheck = false;
             }
         }
     }

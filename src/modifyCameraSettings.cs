@@ -17,7 +17,7 @@ public class modifyCameraSettings : MonoBehaviour {
 	}
 	
 	private bool isZoomed = false;
-	private bool didZoom= false;
+	private bool didZoom= true;
 	
 	
 	

@@ -188,8 +188,8 @@ public class testControl : MonoBehaviour {
 					
 				} else {
 					// Attack if touch not in Middle. can modiy()
-					if ((Input.mousePosition.x < Screen.width*0.8f) || 
-						Input.mousePosition.y < Screen.height*0.8f) {
+					if ((touch_.position.x < Screen.width*0.8f) || 
+						touch_.position.y < Screen.height*0.8f) {
 					// A short release in the middle band stops the character; elsewhere it attacks
 					// toward a side when off cooldown and still.
 					if ((touch_.position.x < Screen.width*0.65f) && (touch_.position.x > Screen.width*0.35f)) {
@@ -199,7 +199,7 @@ public class testControl : MonoBehaviour {
 
 					else if (Time.time > nextAttack && cScript.MovementState == PLAYER_STATE.STILL) {
 						nextAttack = Time.time + AttackSpeed;
-						if(Input.mousePosition.x > (Screen.width*0.65f)){
+						if(touch_.position.x > (Screen.width*0.65f)){
 							aScript.Decide(true);
 						}else{
 							aScript.Decide(false);

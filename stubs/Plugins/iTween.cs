@@ -1,4 +1,4 @@
-// Stand-in for the iTween tweening library: ValueTo only.
+// Stand-in for the iTween tweening library: ValueTo and Stop only.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -19,6 +19,14 @@ public class iTween : MonoBehaviour
 		tween.fTo = Convert.ToSingle(args["to"]);
 		tween.fTime = Convert.ToSingle(args["time"]);
 		tween.fDelay = Convert.ToSingle(args["delay"]);
+	}
+
+	// Ends every tween on the target without its callbacks.
+	public static void Stop(GameObject target)
+	{
+		iTween tween;
+		while ((tween = target.GetComponent<iTween>()) != null)
+			DestroyImmediate(tween);
 	}
 
 	void Update()

@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static int Abs(int n) { return Math.Abs(n); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Acos(float f) { return (float)Math.Acos(f); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Clamp01(float t) { return t < 0f ? 0f : t > 1f ? 1f : t; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }

@@ -9,11 +9,8 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
-		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			string n = routine.GetType().Name;
-			return StartRoutine(routine, n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n);
-		}
+		// As in Unity, only a coroutine started by name can be stopped by name.
+		public Coroutine StartCoroutine(IEnumerator routine) { return StartRoutine(routine, null); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)

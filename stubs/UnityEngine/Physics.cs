@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal Collider other;
 
 		public GameObject gameObject { get { return other.gameObject; } }
+		public Collider collider { get { return other; } }
 	}
 
 	public static class Physics

@@ -216,10 +216,11 @@ public class BootMenuTests : GameTest
 		Assert.Equal("Splash_01", sprites[0].renderer.material.mainTexture.name);
 		Assert.Equal("Splash_02", sprites[1].renderer.material.mainTexture.name);
 		Assert.Equal(1f, sprites[1].renderer.material.color.a);
-		Frames(14, 0.1f);
+		// the textures came 1.5 s after the message: the one fade runs from then (gone 4.7 s later), not from Start
+		Frames(27, 0.1f);
 		Assert.InRange(sprites[0].renderer.material.color.a, 0.05f, 0.95f);
 		Assert.Equal(0, done.nTold);
-		Frames(16, 0.1f);
+		Frames(10, 0.1f);
 		Assert.False(splash);
 		Assert.Equal(1, done.nTold);
 		Assert.False(dl.GetFailedStatus);

@@ -189,20 +189,18 @@ public class BossTests : FoeTest
 		AssertEndsLevel();
 	}
 
-	[Fact]
-	public void J13_Capistrano_ApproachesHurtsTakesHitsDiesAndEndsTheLevel()
+	// Capistrano at his shooting spot x, with a wall behind it.
+	Capistrano MakeCapistrano(float x, float fHp)
 	{
-		Scene();
-		// his shooting spot, within the player's reach, with a wall behind it
-		Make("CapistranoDeathLocation", null, new Vector3(4.6f, 0.5f, 0));
-		Make("Wall", null, new Vector3(5.7f, 1.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(1, 3, 1);
+		Make("CapistranoDeathLocation", null, new Vector3(x, 0.5f, 0));
+		Make("Wall", null, new Vector3(x + 1.1f, 1.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(1, 3, 1);
 		GameObject bullet = Make("Bullet");
 		bullet.tag = "Bullet";
 		bullet.AddComponent<Rigidbody>().useGravity = false;
 		bullet.AddComponent<BoxCollider>().isTrigger = true;
 		bullet.AddComponent<BulletAttack>();
 		Resources.Register("Bullet", bullet);
-		Capistrano boss = Boss<Capistrano>("Captain Capistrano", 4.6f, 4, null, "Attack_1_P_", "Attack_2_P_", "AttackSpcl_P_", "Idle_P_", "Strafe_P_", "Death_P_", "Block_P_", "Walk_P_", "Dmge_Fr_P_", "Tired_P_");
+		Capistrano boss = Boss<Capistrano>("Captain Capistrano", x, fHp, null, "Attack_1_P_", "Attack_2_P_", "AttackSpcl_P_", "Idle_P_", "Strafe_P_", "Death_P_", "Block_P_", "Walk_P_", "Dmge_Fr_P_", "Tired_P_");
 		Transform t = boss.transform;
 		t.GetChild(0).name = "CaptainCap";
 		t.GetChild(0).gameObject.AddComponent<AudioSource>();
@@ -212,6 +210,16 @@ public class BossTests : FoeTest
 		boss.theSword.AddComponent<CapistranoSword>();
 		boss.theBullet = bullet;
 		boss.theGunHand = boss.theSword.transform;
+		return boss;
+	}
+
+	[Fact]
+	public void J13_Capistrano_ApproachesHurtsTakesHitsDiesAndEndsTheLevel()
+	{
+		Scene();
+		// his shooting spot is within the player's reach
+		Capistrano boss = MakeCapistrano(4.6f, 4);
+		Transform t = boss.transform;
 		// he shoots from his spot, then comes on with his sword, unhurt by a blow while he advances
 		Assert.True(Until(() => thePlayer.HitPoints < 5, 100));
 		Assert.True(Until(() => t.position.x < 4, 400));
@@ -256,5 +264,32 @@ public class BossTests : FoeTest
 		Assert.True(Until(() => boss.fHitpoints > 1, 600));
 		Assert.InRange(Time.time - fHit, fSeconds - 0.1f, fSeconds + 0.1f);
 		Assert.Equal(bBruiser ? 1.5f : 2, boss.fHitpoints);
+	}
+
+	// At his spot after a blow he shoots (a blank here), then swings: a player who steps into the swing is cut.
+	[Fact]
+	public void Capistrano_SwingAfterTheShotCutsAPlayerWhoStepsIn()
+	{
+		Scene();
+		Capistrano boss = MakeCapistrano(2.6f, 3);
+		boss.theBullet = Make("Blank");
+		Animation rig = boss.transform.GetChild(0).animation;
+		Assert.True(Until(() => rig.IsPlaying("Attack_2_P_"), 100));
+		thePlayer.RightInput(1);
+		Assert.True(Until(() => thePlayer.HitPoints < 5, 20));
+		Assert.True(rig.IsPlaying("Attack_2_P_"));
+	}
+
+	// A boss that meets the player only some frames later has its speed scaled by the difficulty once.
+	[Fact]
+	public void Boss_SpeedScaledOnceByDifficultyWhenThePlayerComesLater()
+	{
+		BootGame().SetTheDifficulty = DataManager.eDifficulty.eDifficulty_Hard;
+		MakeGround();
+		GenericBoss boss = Boss<GenericBoss>("Boss", 12, 2, null, "Attack", "Death", "Idle", "Walk", "Dmg_Front", "Block", "SpecialAttack");
+		Frames(5);
+		thePlayer = MakePlayer(Vector3.zero, CLIPS);
+		Frames(2);
+		Assert.Equal(10f, boss.fMoveSpeed);
 	}
 }

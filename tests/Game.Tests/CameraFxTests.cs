@@ -103,6 +103,21 @@ public class CameraFxTests : GameTest
 		Assert.Equal(fFov, cam.camera.fieldOfView);
 	}
 
+	// At the default view the camera zooms in while turning to its target, then goes back once.
+	[Fact]
+	public void modifyCameraSettings_DefaultViewZoomsInOnTargetThenBack()
+	{
+		GameObject cam = MakeCamera(Vector3.zero);
+		cam.camera.fieldOfView = 12f;
+		Add<modifyCameraSettings>(cam, m => m.target = Make("Target", null, new Vector3(10, 0, 10)).transform);
+		Frames(100);
+		Assert.InRange(cam.camera.fieldOfView, 5.05f, 11f);
+		Assert.InRange(cam.transform.rotation.eulerAngles.y, 10f, 45f);
+		Assert.True(Until(() => cam.camera.fieldOfView < 5.05f, 300));
+		Assert.True(Until(() => cam.camera.fieldOfView > 11.95f, 300));
+		Assert.True(Quaternion.Dot(cam.transform.rotation, Quaternion.identity) > 0.9999f);
+	}
+
 	[Fact]
 	public void J18_ZorroCameraEffects_OrthographicSizeMovesToTargetAndBack()
 	{
@@ -153,6 +168,29 @@ public class CameraFxTests : GameTest
 		Color e = torch.GetComponent<MeshRenderer>().sharedMaterial.GetColor("_Emission");
 		Assert.NotEqual(torch.torchColor, e);
 		Assert.InRange(e.r, torch.torchColor.r, Mathf.Lerp(torch.torchColor.r, torch.variantColor.r, 0.2f) + 1e-4f);
+	}
+
+	// On a turned and stretched torch the glow still lies on a circle of its range; switched off and on, it is built again.
+	[Fact]
+	public void TorchGlow_TurnedTorchKeepsItsCircleAndComesBackAfterSwitchingOff()
+	{
+		GameObject go = Make("Torch", null, new Vector3(3, 2, 0));
+		go.transform.rotation = Quaternion.Euler(0, 0, 90);
+		go.transform.localScale = new Vector3(2, 1, 1);
+		TorchGlow torch = go.AddComponent<TorchGlow>();
+		Frames(1);
+		Transform probe = Make("Probe", go.transform).transform;
+		foreach (Vector3 v in go.GetComponent<MeshFilter>().mesh.vertices)
+		{
+			probe.localPosition = v;
+			Assert.InRange(Vector3.Distance(probe.position, go.transform.position), v == Vector3.zero ? 0f : 4.899f, v == Vector3.zero ? 0f : 5.151f);
+		}
+		go.active = false;
+		Frames(1);
+		go.active = true;
+		Assert.DoesNotContain("Error", Logged(() => Frames(5)));
+		Assert.Equal(13, go.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.Equal(torch.torchColor, ((Texture2D)go.GetComponent<MeshRenderer>().sharedMaterial.mainTexture).GetPixel(64, 64));
 	}
 
 	[Fact]
@@ -281,6 +319,20 @@ public class CameraFxTests : GameTest
 		Assert.True(torch.active);
 		Assert.Same(combined.renderer.sharedMaterial, torch.renderer.sharedMaterial);
 		Assert.Equal(new Vector2(1f, 0.5f), torch.GetComponent<MeshFilter>().mesh.uv[3], new Vec2Eq());
+	}
+
+	// Without batching, the plain quads keep their meshes and take the atlas material that their UVs now point into.
+	[Fact]
+	public void PackChildArtwork_UnbatchedQuadsTakeTheAtlasMaterial()
+	{
+		GameObject root = Make("Level Art");
+		GameObject a = Quad(root.transform, 0, 64), b = Quad(root.transform, 10, 32);
+		Add<PackChildArtwork>(root, p => p.batchGeometry = false);
+		Frames(2);
+		Assert.True(a.active && b.active);
+		Assert.Null(root.transform.FindChild("Combined Mesh"));
+		Assert.Same(a.renderer.sharedMaterial, b.renderer.sharedMaterial);
+		Assert.Equal(Color.red, ((Texture2D)a.renderer.sharedMaterial.mainTexture).GetPixel(64, 0));
 	}
 
 	class Vec2Eq : System.Collections.Generic.IEqualityComparer<Vector2>

@@ -225,6 +225,18 @@ public class EnemyTests : FoeTest
 		Assert.Equal(4, thePlayer.HitPoints);
 	}
 
+	// Before a player exists the bat waits where it is; once one comes it flies.
+	[Fact]
+	public void Bat_WaitsWithoutErrorsUntilThereIsAPlayer()
+	{
+		AIBat bat = Bat(6, 1.5f);
+		Assert.DoesNotContain("Error", Logged(() => Frames(10)));
+		Assert.Equal(6f, bat.transform.position.x);
+		MakePlayer(Vector3.zero, CLIPS);
+		Frames(10);
+		Assert.True(bat.transform.position.x < 6f);
+	}
+
 	[Theory]
 	[InlineData(14, null)]
 	[InlineData(10, "Idle")]

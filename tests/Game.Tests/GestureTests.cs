@@ -14,18 +14,27 @@ public class GestureTests : PlayfieldTest
 		}
 	}
 
-	[Fact]
-	public void J24_Tutorials_JumpTriggerPausesWithInstructionUntilSwipedThenJumps()
+	// The HUD's instruction text and pause button, and a tutorial trigger of that mode at x = 3 before the running player.
+	static TextMesh TutorialScene(Tutorials.eTutorials eMode, out GameObject tut)
 	{
 		GameObject gui = Make("HUD");
 		gui.tag = "GUICamera";
 		Transform panel = Make("LifeMeterPanel", Make("PanelManager", gui.transform).transform).transform;
 		TextMesh text = Make("Instructions", panel).AddComponent<TextMesh>();
 		Make("Backdrop", text.transform);
-		UIButton pause = Make("PauseButton").AddComponent<UIButton>();
-		GameObject tut = Trigger("Tutorial", 3);
+		Make("PauseButton").AddComponent<UIButton>();
+		tut = Trigger("Tutorial", 3);
 		Make("Arrow", tut.transform).AddComponent<MeshRenderer>();
-		Add<Tutorials>(tut, t => t.TutorialMode = Tutorials.eTutorials.eTutorials_MoveJump);
+		Add<Tutorials>(tut, t => t.TutorialMode = eMode);
+		return text;
+	}
+
+	[Fact]
+	public void J24_Tutorials_JumpTriggerPausesWithInstructionUntilSwipedThenJumps()
+	{
+		GameObject tut;
+		TextMesh text = TutorialScene(Tutorials.eTutorials.eTutorials_MoveJump, out tut);
+		UIButton pause = GameObject.Find("PauseButton").GetComponent<UIButton>();
 		AIScript ai = Runner();
 		Frames(30);
 		Assert.Equal(0f, Time.timeScale);
@@ -37,6 +46,21 @@ public class GestureTests : PlayfieldTest
 		Assert.False(text.gameObject.active);
 		Frames(5);
 		Assert.True(ai.transform.position.y > 2.5f);
+		Assert.False(tut);
+	}
+
+	// Reached on the ground, the swing tutorial still shows its instruction and waits for its tap.
+	[Fact]
+	public void Tutorials_AttachTriggerReachedOnTheGroundShowsItsInstruction()
+	{
+		GameObject tut;
+		TextMesh text = TutorialScene(Tutorials.eTutorials.eTutorials_Attach, out tut);
+		Runner();
+		Frames(30);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("Zorro will swing from a nearby object \n Touch Zorro to continue", text.text);
+		Tap(new Vector2(480, 320));
+		Assert.Equal(1f, Time.timeScale);
 		Assert.False(tut);
 	}
 

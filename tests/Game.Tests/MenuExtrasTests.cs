@@ -147,6 +147,12 @@ public class MenuExtrasTests : GameTest
 		Assert.Contains("Copyright", last.text);
 		Assert.InRange(last.transform.position.y, 150f, 157f);
 		Assert.Equal(Vector3.zero, last.rigidbody.velocity);
+		// a touch and its release leave it where it rests
+		Input.SetTouches(new Touch(0, new Vector2(100, 100), TouchPhase.Stationary));
+		Frames(2);
+		Input.SetTouches();
+		Frames(20);
+		Assert.Equal(Vector3.zero, Lines().Single().rigidbody.velocity);
 	}
 
 	ArtUnlock MakeGallery(int nLevel1Score, int nLevel2Score)
@@ -257,7 +263,7 @@ public class MenuExtrasTests : GameTest
 		MainGame.GetDownloadManager.DownLoadAssetBundle(sMusicBundle);
 		Frames(8);
 		Assert.False(music.isPlaying);
-		Frames(100);
+		Frames(250);
 		Assert.Equal(sClip, music.clip.name);
 		Assert.True(music.isPlaying && music.loop);
 		Assert.Equal(0.2f, music.volume, 3);
@@ -310,7 +316,7 @@ public class MenuExtrasTests : GameTest
 			fShake = Mathf.Max(fShake, (cam.transform.position - rest).magnitude);
 		}
 		Assert.StartsWith("Boss_Attack_", audio.clip.name);
-		Assert.True(audio.loop);
+		Assert.False(audio.loop);
 		Assert.InRange(fShake, 0.001f, 0.2001f);
 		Assert.Equal(fHitPoints, player.HitPoints);
 		Frames(30);

@@ -119,6 +119,22 @@ public class PlayerTests : PlayerScene
 		Assert.Equal(Time.time, p.GrabfCurrentTime, 3);
 	}
 
+	// A short touch released on the left attacks to the left though another finger rests on the right.
+	[Fact]
+	public void TestControl_ShortTouchAttacksTowardItsOwnSide()
+	{
+		AIScript p = Scene();
+		Frames(30);
+		Touch rest = new Touch(0, new Vector2(900, 300), TouchPhase.Stationary);
+		Input.SetTouches(rest, new Touch(1, new Vector2(100, 300), TouchPhase.Began));
+		Engine.Frame();
+		Input.SetTouches(rest, new Touch(1, new Vector2(100, 300), TouchPhase.Ended));
+		Engine.Frame();
+		Input.SetTouches();
+		Assert.Equal(MOVEDIR.LEFT_DIRECTION, p.facingDirection);
+		Assert.Equal("Atk_Stnd_Swd_M", p.Anim_CurrentAnim);
+	}
+
 	[Theory]
 	[InlineData(170, 0, eTouchZone.RIGHT, eSwipeLength.LONG_SWIPE)]
 	[InlineData(120, 0, eTouchZone.RIGHT, eSwipeLength.SHORT_SWIPE)]
@@ -305,6 +321,19 @@ public class PlayerTests : PlayerScene
 		Frames(120);
 		Assert.True(X(p) > 6.0f && p.bIsOnGround);
 		Assert.Equal(MOVEMENTSTATE.NORMAL, p.MovementState);
+	}
+
+	// Running left to the floor's end (x = -3), the player leaps the gap to a ledge below once no floor is just ahead.
+	[Fact]
+	public void Parkour_RunningLeftLeapsAGapAtTheFloorsEnd()
+	{
+		AIScript p = Scene();
+		Box(-9, -1.5f, 4, 3);
+		GameObject.Find("Ground").transform.position = new Vector3(197, -1, 0);
+		p.LeftInput(1);
+		Assert.True(Until(() => p.bParkourControl, 30));
+		Assert.InRange(X(p), -3f, -2.6f);
+		Assert.True(p.MyRigidBody.velocity.y > 0f);
 	}
 
 	[Fact]
