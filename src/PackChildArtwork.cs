@@ -50,7 +50,9 @@ public class PackChildArtwork : MonoBehaviour {
             }
 			
 			
-			if(!filters[i].CompareTag(_noCombineTag) || atlasNonCombined) {
+			// A mesh whose UVs point into the atlas draws with the atlas material unless it is combined.
+			bool bOnAtlas = !filters[i].CompareTag(_noCombineTag) || atlasNonCombined;
+			if(bOnAtlas) {
             	filters[i].mesh.uv = uvb;// Edit each mesh's UV coordinates.
 			}
 			
@@ -61,7 +63,7 @@ public class PackChildArtwork : MonoBehaviour {
 	            combine.Add(ci);
 				filters[i].gameObject.active = false;
 			}
-			else if(!filters[i].CompareTag(_noCombineTag) || atlasNonCombined){	
+			else if(bOnAtlas){	
 				childRenderers[i].material = newMaterial;
 				
 			}
