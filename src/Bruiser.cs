@@ -128,7 +128,7 @@ public class Bruiser : BossAI {
 			float fDirForBreakCheck = bMoveToPoint == true ? fDesiredDir : fDir;
 			RaycastHit hit;
 			bool bHit;
-			bHit = Physics.Raycast(transform.position, Vector3.right * fDirForBreakCheck, out hit, 2.5f, (int)pCharScript.GetGroundCheck());
+			bHit = Physics.Raycast(transform.position, Vector3.right * fDirForBreakCheck, out hit, 2.5f, pCharScript.GetGroundCheck());
 			
 			if(bHit) { ResetMoveToPointData(); }
 			
@@ -264,7 +264,7 @@ public class Bruiser : BossAI {
 		float fDirForCheck = bMoveToPoint == true ? fDesiredDir : fDir;
 		RaycastHit hit;
 		
-		bHitWall = Physics.Raycast(transform.position, Vector3.right * fDirForCheck, out hit, 2.5f, (int)pCharScript.GetGroundCheck());
+		bHitWall = Physics.Raycast(transform.position, Vector3.right * fDirForCheck, out hit, 2.5f, pCharScript.GetGroundCheck());
 		
 		
 		bool bIsCloseBy = Mathf.Abs(yDiff) < 2.5f;
@@ -348,7 +348,7 @@ public class Bruiser : BossAI {
 			float fCheckDir = fFacingDir * -1.0f;
 			RaycastHit hit;
 			bool bHit;
-			bHit = Physics.Raycast(transform.position, Vector3.right * fCheckDir, out hit, 2.5f, (int)pCharScript.GetGroundCheck());
+			bHit = Physics.Raycast(transform.position, Vector3.right * fCheckDir, out hit, 2.5f, pCharScript.GetGroundCheck());
 			
 			if(bHit) { return true; }
 			}
@@ -408,7 +408,7 @@ public class Bruiser : BossAI {
 			const float GND_CHK_DIST = 1f;
 			
 			LayerMask lmMask = pCharScript.GetGroundCheck();
-			bool rayHit = Physics.Raycast(transform.position, Vector3.down, out rhInfo, GND_CHK_DIST, (int)lmMask);
+			bool rayHit = Physics.Raycast(transform.position, Vector3.down, out rhInfo, GND_CHK_DIST, lmMask);
 			
 			if(rayHit) {
 				bInJump = false;

@@ -80,14 +80,14 @@ public class CameraScript : MonoBehaviour {
 
     Vector3 TargetPosition;
     float fSwingZoomOffset = 0f;
-    TargetPosition=((AIScript)TargetObject).transform.position;
+    TargetPosition=TargetObject.transform.position;
     
     if(TargetPosition.y <MinCamHeight) {
     	TargetPosition.y = MinCamHeight;
     	}
     
 	if(CameraType != 5) {
-		Vector3 vLookDirAtCharacter = ((AIScript)TargetObject).transform.position;
+		Vector3 vLookDirAtCharacter = TargetObject.transform.position;
 		if(vLookDirAtCharacter.y < MinCamHeight) {
 			vLookDirAtCharacter.y = MinCamHeight;
 			}

@@ -159,7 +159,7 @@ public class GenericBoss : BossAI
 		float yDist = playerTransform.position.y - transform.position.y;
 		
 		RaycastHit hit;
-		bHitWall = Physics.Raycast(transform.position, Vector3.right * fDir, out hit, 2.5f, (int)pCharScript.GetGroundCheck());
+		bHitWall = Physics.Raycast(transform.position, Vector3.right * fDir, out hit, 2.5f, pCharScript.GetGroundCheck());
 		
 		DoGroundCheck();
 		
@@ -247,7 +247,7 @@ public class GenericBoss : BossAI
 	protected void DoGroundCheck()
 	{
 		RaycastHit hit;
-		if(bInJump && Physics.Raycast(transform.position, Vector3.down, out hit, 1, (int)pCharScript.GetGroundCheck()))
+		if(bInJump && Physics.Raycast(transform.position, Vector3.down, out hit, 1, pCharScript.GetGroundCheck()))
 		{
 			 bInJump = false;
 		}

@@ -88,7 +88,7 @@ public class TorchGlow : MonoBehaviour {
 			for (int y = 0; y < 128; ++y)
 			{
 				int distY = Mathf.Abs (64 - y);
-				float dist = new Vector2((float)distX / 128.0f, (float)distY / 128.0f).magnitude * 2.15f;
+				float dist = new Vector2(distX / 128.0f, distY / 128.0f).magnitude * 2.15f;
 				Color newColor = Color.Lerp(torchColor, endColor, dist);
 				tex.SetPixel(x, y, newColor);
 			}

@@ -47,7 +47,7 @@ public class layerSwitch : MonoBehaviour {
 
 		foreach( Touch pToach in Input.touches )
 		{
-			Ray r = Camera.main.ScreenPointToRay((Vector3) pToach.position);
+			Ray r = Camera.main.ScreenPointToRay(pToach.position);
 			
 			RaycastHit hit;
 			

@@ -246,7 +246,7 @@ public class testControl : MonoBehaviour {
 		switch (whatZone) {
 		case TouchZone.NONE:
 			
-			if ((int) swipeLength == (int) SwipeLength.NONE) {
+			if (swipeLength == SwipeLength.NONE) {
 			}  else if (swipeLength == SwipeLength.HOLD) {
 				cScript.HoldInput((int) swipeLength);
 			} else if (swipeLength == SwipeLength.DOUBLE) {
