@@ -451,7 +451,7 @@ public class Bruiser : BossAI {
 
 				}
 			
-			if(GetState() != GetLastState() && (int)GetState() == 0) { ResetMoveToPointData(); }
+			if(GetState() != GetLastState() && GetState() == eBossState.Idle) { ResetMoveToPointData(); }
 	}
 	
 	protected override void DoCustomAction() {

@@ -192,7 +192,7 @@ public class Highwayman : BossAI
 		}
 		else if( !bInJump && fHeightDiff >= 2.5f )
 		{
-			if( pCharScript.bIsOnGround || (int)pCharScript.MovementState != 0 )
+			if( pCharScript.bIsOnGround || pCharScript.MovementState != MOVEMENTSTATE.NORMAL )
 			{
 				if( bHitWall || fThisFrameDistance < 12f )
 				{
@@ -294,7 +294,7 @@ public class Highwayman : BossAI
 			fTimeLeft -= Time.deltaTime;
 			if( 0f >= fTimeLeft )
 			{
-				fHitpoints++;
+				fHitpoints += REGEN_VAL;
 				ResetRegenTimeLeft();
 			}
 		}

@@ -19,7 +19,7 @@ public class ZorroSpawner : MonoBehaviour {
 	
 		if( null == player)
 		{
-			player = (GameObject)Instantiate(Zorro, transform.position, new Quaternion(0.0f, 0.0f, 0.0f, 1.0f ));
+			player = (GameObject)Instantiate(Zorro, transform.position, Quaternion.identity);
 			player.name = "Zorro Player";
 			pPlayerCharScript = player.GetComponent<CharacterScript>();
 			pPlayerCharScript.SetMovementDirection( initialDirection);
