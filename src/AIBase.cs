@@ -66,8 +66,7 @@ public class AIBase : MonoBehaviour
 		public float DistanceBetweenTheEnemy()
 		{
 				// theTarget must be set before this runs.
-				float distanceBetweenThePlayer = Vector3.Distance(transform.position,theTarget.transform.position);
-				return distanceBetweenThePlayer;
+				return Vector3.Distance(transform.position,theTarget.transform.position);
 		}
 		
 		public virtual void TakeDamage(int nDamage)

@@ -78,11 +78,9 @@ void Start()
 		
 				// Integer Range excludes its maximum, so the pattern is 0 to 2 and SwingBack is
 				// never picked; speed falls in 20..59.
-				int selectFlightPattern = UnityEngine.Random.Range(0,3);
-				eSelectFlightPattern = (eFlightPattern)selectFlightPattern;
+				eSelectFlightPattern = (eFlightPattern)UnityEngine.Random.Range(0,3);
 				
-				int selectSpeed = UnityEngine.Random.Range(20,60);
-				this.nSelectSpeed = selectSpeed;
+				this.nSelectSpeed = UnityEngine.Random.Range(20,60);
 				
 		// With an agitated distance of 0, the state is only ever Attack (within 30) or Normal.
 		fDistanceAgitatedState = 0;

@@ -74,8 +74,7 @@ public class Achievements {
 
     public void NotifyAchievements()
     {
-		OpenFeintFacade OpenFeintFacadeManager = MainGame.GetDataManager.GrabOpenFeint;
-         OpenFeintFacadeManager.InGameNotification("You got an achievement", "");
+		MainGame.GetDataManager.GrabOpenFeint.InGameNotification("You got an achievement", "");
     }
     
     public void ResetChecks()

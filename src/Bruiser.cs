@@ -469,8 +469,7 @@ public class Bruiser : BossAI {
 	}
 	
 	float GetFacing() {
-		float fFacing = bMoveToPoint == true ? fDesiredDir : fDir;
-		return fFacing;
+		return bMoveToPoint == true ? fDesiredDir : fDir;
 	}
 	
 	protected override void DoIdle() {
@@ -504,8 +503,7 @@ public class Bruiser : BossAI {
 	}
 	
 	void ResetRegenTimeLeft() {
-		float fVal = null != MainGame.GetDataManager && DataManager.eDifficulty.eDifficulty_Hard == MainGame.GetDataManager.SetTheDifficulty ? fRegIntervalHrd : fRegIntervalGen;
-		fTimeLeft = fVal;
+		fTimeLeft = null != MainGame.GetDataManager && DataManager.eDifficulty.eDifficulty_Hard == MainGame.GetDataManager.SetTheDifficulty ? fRegIntervalHrd : fRegIntervalGen;
 	}
 	
 	void LateUpdate() {

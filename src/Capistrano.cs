@@ -111,8 +111,7 @@ public class Capistrano : BossAI {
 			Debug.LogWarning("Capistrano's Renderer not Found");
 		}
 		// for movement
-		RigidbodyConstraints rbCon = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
-		rigidbody.constraints = rbCon;
+		rigidbody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 		
 		theAnimation				= transform.FindChild("CaptainCap").animation;
 		

@@ -167,8 +167,7 @@ public class Parkour
     private float GetDirFloat()
     {
         // Any direction other than LEFT, including NO_DIRECTION, yields +1.
-        float fDir = pCharScript.MoveDirection == MOVEDIR.LEFT_DIRECTION ? -1.0f : 1.0f;
-        return fDir;
+        return pCharScript.MoveDirection == MOVEDIR.LEFT_DIRECTION ? -1.0f : 1.0f;
     }
 
     private bool ScanAhead(ref int nTopHit)
@@ -217,8 +216,6 @@ public class Parkour
             // character; finding ground cancels the vault.
             if (nTopHit < 1)
             {
-                Vector3 vMid = pPlayer.transform.position;
-                vMid.x = (vMid.x + lastGoodHit.point.x) * 0.5f;
                 if (Physics.Raycast(pPlayer.transform.position + new Vector3(0.3f * fDir, 0.0f, 0.0f), -Vector3.up, out rcHit, 2.0f, pCharScript.GetGroundCheck()))
                 {
                     return false;

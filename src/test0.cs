@@ -46,10 +46,9 @@ public class test0 : MonoBehaviour {
 	}
 	
 	public float getTimeLeft() {
-		float currentTime = Time.time-startTime;
-		float result = duration- currentTime;
+		float elapsedTime = Time.time-startTime;
 		
-		return result;
+		return duration- elapsedTime;
 		
 	}
 }
