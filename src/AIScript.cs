@@ -21,7 +21,7 @@ public class AIScript : CharacterScript
 	private float RecheckTargetDirTimer;
 	private float fWaitAtEdgeTimer = WAIT_AT_EDGE_TIME;
 	private const float WAIT_AT_EDGE_TIME = 5.0f;
-	private bool bYouGotHit = true;
+	private bool bNotHitYet = true;
 	
 	public AISUBSTATE AISubState = AISUBSTATE.DEFAULTSTATE;
 	private bool bAttackNow;
@@ -51,10 +51,10 @@ public class AIScript : CharacterScript
 			transform.position = LockPosition;
 		}		
 		
-		if(StartHitPoints != HitPoints && MainGame.GetDataManager != null && bYouGotHit)
+		if(StartHitPoints != HitPoints && MainGame.GetDataManager != null && bNotHitYet)
 		{
 			MainGame.GetDataManager.GrabAchievement.SetHealthNut = false;
-			bYouGotHit = false;
+			bNotHitYet = false;
 		}
 		
 		if(bRunDeathOnce == false && tag == "Player" && HitPoints <= 0)
@@ -940,19 +940,19 @@ public class AIScript : CharacterScript
 			}
 			
 			RiseForXSeconds -= Time.deltaTime;
-			Vector3 rcolumn;
+			Vector3 velocity;
 			if (RiseForXSeconds > (RiseTotalTime-0.2f))
 			{
-				rcolumn.x = Xspeed * 10.5f;
+				velocity.x = Xspeed * 10.5f;
 			}
 			else
 			{
-				rcolumn.x = Xspeed * 2.5f;
+				velocity.x = Xspeed * 2.5f;
 			}	
 		   	
-			rcolumn.y = 5.0f;
-			rcolumn.z = 0.0f;
-			MyRigidBody.velocity = rcolumn;
+			velocity.y = 5.0f;
+			velocity.z = 0.0f;
+			MyRigidBody.velocity = velocity;
 		}
 	}
 

@@ -158,13 +158,13 @@ public class AssetBundleDownload : MonoBehaviour {
 			ArrayList theTempSongArray = new ArrayList();
 			ArrayList theTempSplashArray = new ArrayList();
 			
-			foreach (UnityEngine.Object object1 in theObjects) {
-				if (object1.GetType().Name == "AudioClip"){
-					AudioClip tempClip = (AudioClip)UnityEngine.Object.Instantiate(object1);
+			foreach (UnityEngine.Object theObject in theObjects) {
+				if (theObject.GetType().Name == "AudioClip"){
+					AudioClip tempClip = (AudioClip)UnityEngine.Object.Instantiate(theObject);
 					theTempSongArray.Add(tempClip);
 				}
-				if (object1.GetType().Name == "Texture2D"){
-					Texture2D tempTexture = (Texture2D)UnityEngine.Object.Instantiate(object1);
+				if (theObject.GetType().Name == "Texture2D"){
+					Texture2D tempTexture = (Texture2D)UnityEngine.Object.Instantiate(theObject);
 					theTempSplashArray.Add(tempTexture);
 				}
 			}

@@ -16,7 +16,7 @@ public class AttackScript : MonoBehaviour {
 		attackerCScript = GetComponent<CharacterScript>();
 	}
 
-	Transform		enemyCScript;
+	Transform		enemyTransform;
 	public bool		turnAround;
 	bool			fail;
 
@@ -81,7 +81,7 @@ public void LaunchAttack (Transform enemy){
 		}			
 
 
-		enemyCScript = enemy;	// Store Enemy For Later
+		enemyTransform = enemy;	// Store Enemy For Later
 		
 		//To Determine Attack Type
 		Vector3		difference;
@@ -90,18 +90,18 @@ public void LaunchAttack (Transform enemy){
 
 		Vector3 vYIntercept;		
 		vYIntercept.z = transform.position.z;
-		difference = transform.position - enemyCScript.position;
+		difference = transform.position - enemyTransform.position;
 		dist = difference.magnitude;		// Distance Enemy
 		
-		vYIntercept.x = enemyCScript.position.x;
+		vYIntercept.x = enemyTransform.position.x;
 		vYIntercept.y = transform.position.y;
 		Vector3 vDistanceFromMeToYIntercept = transform.position - vYIntercept;
 		float fDistFromMeYIntercept	= vDistanceFromMeToYIntercept.magnitude;
 		float angle	= Mathf.Acos(fDistFromMeYIntercept/dist);
-		if (angle > 0.62831855f && transform.position.y < enemyCScript.position.y){
+		if (angle > 0.62831855f && transform.position.y < enemyTransform.position.y){
 			AttackAngle = ATTACKANGLE.HIGH;
 		}
-		else if (angle > 0.62831855f && transform.position.y > enemyCScript.position.y){
+		else if (angle > 0.62831855f && transform.position.y > enemyTransform.position.y){
 			AttackAngle = ATTACKANGLE.LOW;			
 		}
 		else {

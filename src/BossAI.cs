@@ -94,7 +94,7 @@ public class BossAI : MonoBehaviour {
 	
 	void Start ()
 	{
-		bFoundInGameGui = true;
+		bLookForInGameGui = true;
 		fTotalHitPoints = fHitpoints;
 		fLastHitPoints = fHitpoints;
 		
@@ -123,7 +123,7 @@ public class BossAI : MonoBehaviour {
 	
 	// health bar
 	float fBossHealthBarY;
-	bool bFoundInGameGui;
+	bool bLookForInGameGui;
 	bool bSpeedScaled;
 	float fScaleXofHealthBar;
 	protected bool bMoviePlayed;
@@ -149,14 +149,14 @@ public class BossAI : MonoBehaviour {
 		
 		float fFacingDirToApproach = bMoveToPoint ? fDesiredDir : fDir;
 		
-		int retVal = GetGeneralDirectionFromMe();
+		int nDirection = GetGeneralDirectionFromMe();
 		
-		if (retVal < 0) {
+		if (nDirection < 0) {
 			if (fFacingDirToApproach < 0)
 				return 1.0f;
 			else
 				return -1.0f;
-		} else if (retVal > 0) {
+		} else if (nDirection > 0) {
 			if (fFacingDirToApproach < 0)
 				return -1.0f;
 			else
@@ -195,7 +195,7 @@ public class BossAI : MonoBehaviour {
 	
 	protected virtual void Update() {
 	
-		if (bFoundInGameGui) {
+		if (bLookForInGameGui) {
 			theInGameHudCamera = GameObject.Find("InGameHudCamera");
 			if (theInGameHudCamera) {
 				theInGameHud = theInGameHudCamera.GetComponent<InGameHud>();
@@ -211,7 +211,7 @@ public class BossAI : MonoBehaviour {
 				fixScale.x = fScaleXofHealthBar;
 				theInGameHud.theBossHealth.renderer.material.color = Color.green;
 				theInGameHud.theBossHealth.transform.localScale = fixScale;
-				bFoundInGameGui = false;
+				bLookForInGameGui = false;
 			}
 		}
 		
@@ -281,11 +281,11 @@ public class BossAI : MonoBehaviour {
 			}
 				if (fHitpoints != fLastHitPoints) {
 
-					float temp = fHitpoints / fTotalHitPoints;
+					float fHealthRatio = fHitpoints / fTotalHitPoints;
 					fLastHitPoints = fHitpoints;
 					Vector3 fixScale = theInGameHud.theBossHealth.transform.localScale;
 					if (fixScale.x > 0.0f) {
-						fixScale.x = fScaleXofHealthBar * temp;
+						fixScale.x = fScaleXofHealthBar * fHealthRatio;
 						if (fixScale.x <= 0.0f) {
 							// it appears to be malforrmed 
 							// fixing it by hand when it's 0.0f
@@ -293,13 +293,13 @@ public class BossAI : MonoBehaviour {
 						}
 						theInGameHud.theBossHealth.transform.localScale = fixScale;
 					}
-					if (temp < 0.25f) {
+					if (fHealthRatio < 0.25f) {
 						theInGameHud.theBossHealth.renderer.material.color = Color.red;
 					}
-					else if (temp < 0.50f) {
+					else if (fHealthRatio < 0.50f) {
 						theInGameHud.theBossHealth.renderer.material.color = new Color(1.0f, 0.549f, 0.0f);
 					}
-					else if (temp < 0.75) {
+					else if (fHealthRatio < 0.75) {
 						theInGameHud.theBossHealth.renderer.material.color = Color.yellow;
 					}
 				}

@@ -344,8 +344,8 @@ public class Bruiser : BossAI {
 	
 	bool IsBetweenZorroAndWall() {
 		if(pCharScript.MovementState == MOVEMENTSTATE.CLIMBING) {
-			int fFacingDir = GetGeneralDirectionFromMe();
-			float fCheckDir = fFacingDir * -1.0f;
+			int nDirToZorro = GetGeneralDirectionFromMe();
+			float fCheckDir = nDirToZorro * -1.0f;
 			RaycastHit hit;
 			bool bHit;
 			bHit = Physics.Raycast(transform.position, Vector3.right * fCheckDir, out hit, 2.5f, pCharScript.GetGroundCheck());

@@ -155,13 +155,13 @@ public class Capistrano : BossAI {
 	{
 		base.DoDying ();
 		
-		string sCurPLevel = "";
+		string sMovieToPlay = "";
 		
-		sCurPLevel = "English/Lvl05_End_FinalBoss.m4v";
+		sMovieToPlay = "English/Lvl05_End_FinalBoss.m4v";
 		
-		if(sCurPLevel != string.Empty)
+		if(sMovieToPlay != string.Empty)
 		{
-			iPhoneUtils.PlayMovie(sCurPLevel, Color.black, iPhoneMovieControlMode.CancelOnTouch);
+			iPhoneUtils.PlayMovie(sMovieToPlay, Color.black, iPhoneMovieControlMode.CancelOnTouch);
 		}
 				
 		if( MainGame.GetDataManager != null )

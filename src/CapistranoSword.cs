@@ -16,11 +16,11 @@ public class CapistranoSword : MonoBehaviour {
 	{
 		bTimeToAttack = true;
 		
-		GameObject theMarkerShifty = GameObject.Find("Captain Capistrano");
+		GameObject theCapistrano = GameObject.Find("Captain Capistrano");
 		
-		if(theMarkerShifty != null)
+		if(theCapistrano != null)
 		{
-			theMan = theMarkerShifty.GetComponent<Capistrano>();
+			theMan = theCapistrano.GetComponent<Capistrano>();
 		}
 		else
 		{

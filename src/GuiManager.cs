@@ -120,32 +120,32 @@ public class GuiManager : BaseMonoBehaviours
 			if(bPlayMovie)
 			{
 				
-				string iTempStore = string.Empty;
+				string sMovieToPlay = string.Empty;
 			
 				if(MainGame.GetDataManager.GetCurrentSceneName == "Level 1-1")
 				{
-					iTempStore = "English/ZorroIntro.m4v";
+					sMovieToPlay = "English/ZorroIntro.m4v";
 				}
 				else if(MainGame.GetDataManager.GetCurrentSceneName == "Level 2-1")
 				{
-					iTempStore = "English/Lvl02_intro_laHotel.m4v";
+					sMovieToPlay = "English/Lvl02_intro_laHotel.m4v";
 				}
 				else if(MainGame.GetDataManager.GetCurrentSceneName == "Level 3-1")
 				{
-					iTempStore = "English/Lvl03_intro_burningVilla.m4v";
+					sMovieToPlay = "English/Lvl03_intro_burningVilla.m4v";
 				}
 				else if(MainGame.GetDataManager.GetCurrentSceneName == "Level 4-1")
 				{
-					iTempStore = "English/Lvl04_intro_enterCave.m4v";
+					sMovieToPlay = "English/Lvl04_intro_enterCave.m4v";
 				}
 				else if(MainGame.GetDataManager.GetCurrentSceneName == "Level 5-1")
 				{
-					iTempStore = "English/Lvl05_intro_atCliff.m4v";
+					sMovieToPlay = "English/Lvl05_intro_atCliff.m4v";
 				}
 			
-				if(string.Empty != iTempStore)
+				if(string.Empty != sMovieToPlay)
 				{
-					iPhoneUtils.PlayMovie(iTempStore, Color.black, iPhoneMovieControlMode.CancelOnTouch);
+					iPhoneUtils.PlayMovie(sMovieToPlay, Color.black, iPhoneMovieControlMode.CancelOnTouch);
 					bMoviePlayed = true;
 				}
 				bPlayMovie = false;

@@ -17,7 +17,7 @@ public class modifyCameraSettings : MonoBehaviour {
 	}
 	
 	private bool isZoomed = false;
-	private bool didZoom= true;
+	private bool zoomInPending= true;
 	
 	
 	
@@ -30,10 +30,10 @@ public class modifyCameraSettings : MonoBehaviour {
 		else if (camera.fieldOfView < CustomFieldOfView + 0.05)
 		{
 			isZoomed = true;
-			didZoom = false;
+			zoomInPending = false;
 		}
 		
-		if (isZoomed == false && didZoom == true)
+		if (isZoomed == false && zoomInPending == true)
 		{
 			Vector3 dir = target.position - transform.position;
 			Quaternion rot = Quaternion.LookRotation(dir);

@@ -13,13 +13,13 @@ public class test0 : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		test0 am = this.GetComponent("test0") as test0;
+		test0 other = this.GetComponent("test0") as test0;
 
 		// found other component
-		if (am!=this) {
+		if (other!=this) {
 			Debug.Log("its different");
-			duration+= am.getTimeLeft();
-			am.speedDecrease();
+			duration+= other.getTimeLeft();
+			other.speedDecrease();
 		}
 		
 		
