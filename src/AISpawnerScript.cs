@@ -87,4 +87,4 @@ public class AISpawnerScript : MonoBehaviour
 			EnemyPool[2].HitPoints = EnemyPool[2].StartHitPoints;
 		}
 	}
-} // File AISpawnerScript.cs
+}

@@ -116,4 +116,4 @@ public class AISpit: MonoBehaviour
 			}
 		}
 	}
-} // File AISpit.cs
+}

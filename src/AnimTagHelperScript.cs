@@ -43,4 +43,4 @@ public class AnimTagHelperScript : MonoBehaviour
 	public void VibrateDevice()
 	{
 	}
-} // File AnimTagHelperScript.cs
+}

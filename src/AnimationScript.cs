@@ -45,4 +45,4 @@ public class AnimationScript : MonoBehaviour
             gameObject.renderer.enabled = true;
         }
     }
-} // File AnimationScript.cs
+}

@@ -165,4 +165,4 @@ public class ArtUnlock : MonoBehaviour
 		renderer.material.mainTexture = theArt[nSizeforDescription];
 		}
 	}
-} // File ArtUnlock.cs
+}
